@@ -1,0 +1,3 @@
+using PirnterUtility.Struct;
+using System.Windows;
+using System.Windows.Controls;

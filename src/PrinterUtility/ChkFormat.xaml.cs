@@ -1,0 +1,30 @@
+/*
+ * Asks the user to confirm formatting and stores the answer in the static MainWindow.isFormat
+ * flag: true for OK, false for Cancel. Closing from the title bar leaves the flag unchanged.
+ */
+using PirnterUtility;
+using System.Windows;
+using System.Windows.Controls;
+
+namespace PrinterUtility
+{
+    public partial class ChkFormat : Window
+    {
+        public ChkFormat()
+        {
+            InitializeComponent();
+        }
+
+        private void CancelBtn_Click(object sender, RoutedEventArgs e)
+        {
+            MainWindow.isFormat = false;
+            Close();
+        }
+
+        private void OKBtn_Click(object sender, RoutedEventArgs e)
+        {
+            MainWindow.isFormat = true;
+            Close();
+        }
+    }
+}

@@ -1,0 +1,30 @@
+using System.Windows;
+
+namespace PrinterUtility
+{
+    /// <summary>
+    /// Interaction logic for NumOfVoidLabelHint.xaml
+    /// </summary>
+    public partial class NumOfVoidLabelHint : Window
+    {
+        public static bool Result;
+
+        public NumOfVoidLabelHint()
+        {
+            InitializeComponent();
+        }
+
+        private void CloseDialogBtn_Click(object sender, RoutedEventArgs e)
+        {
+            Result = false;
+            this.Close();
+        }
+
+        private void OKDialogBtn_Click(object sender, RoutedEventArgs e)
+        {
+            Result = true;
+            this.Close();
+        }
+
+    }
+}
