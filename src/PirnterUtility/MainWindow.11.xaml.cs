@@ -11,20 +11,14 @@ using InTheHand.Net.Sockets;
 using System.Text;
 using System.Text.RegularExpressions;
 using PirnterUtility.Struct;
-using PirnterUtility.Define;
 using PirnterUtility.Tool;
-using PirnterUtility.UserShapeFunction;
-using PirnterUtility.Struct.CommInterfaceSetting;
-using PirnterUtility.Struct.GenericSettings;
-using PirnterUtility.Struct.SystemSettings;
-using PirnterUtility.Struct.PrinterSettings;
-using PirnterUtility.Struct.GPIOControlSettings;
-using PirnterUtility.Struct.MajorFontSettings;
-using PirnterUtility.Struct.UserFontSettings;
-using PirnterUtility.Struct.UpgradeSettings;
-using PirnterUtility.Struct.RFIDSettings;
-using PirnterUtility.Struct.RFIDModuleSettings;
-using PirnterUtility.Struct.SensorSettings;
+using static PirnterUtility.Struct.CommInterfaceSetting;
+using static PirnterUtility.Struct.GenericSettings;
+using static PirnterUtility.Struct.SystemSettings;
+using static PirnterUtility.Struct.PrinterSettings;
+using static PirnterUtility.Struct.RFIDSettings;
+using static PirnterUtility.Struct.RFIDModuleSettings;
+using static PirnterUtility.Struct.SensorSettings;
 
 
 namespace PirnterUtility

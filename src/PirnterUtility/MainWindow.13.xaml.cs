@@ -20,7 +20,7 @@ namespace PirnterUtility
 {
     public partial class MainWindow : Window
     {
-        private void USBConnectAndSendCmd(string dataType, string sizeCmd, string dataCmd, bool isSetWifi)
+        private void USBConnectAndSendCmd(string dataType, string sizeCmd = null, string dataCmd = null, bool isSetWifi = false)
         {
             if (USBpath != null)
             {

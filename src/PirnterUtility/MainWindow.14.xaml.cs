@@ -20,7 +20,7 @@ namespace PirnterUtility
     public partial class MainWindow : Window
     {
         #region 組合、設定共用 SocketConnect
-        private void SocketConnectAndSendCmd(string channel, string dataType, string sizeCmd, string dataCmd, bool isSetWIFI)
+        private void SocketConnectAndSendCmd(string channel, string dataType, string sizeCmd = null, string dataCmd = null, bool isSetWIFI = false)
         {
             int connectStatus = 0;
             Stopwatch sw = new Stopwatch();

@@ -19,7 +19,6 @@ namespace PirnterUtility
     using GalaSoft.MvvmLight.Threading;
     using Microsoft.Win32;
     using PirnterUtility.Models;
-    using PirnterUtility.Protocol;
     using PirnterUtility.Tool;
     using PirnterUtility.ViewModels;
     using PrinterUtility.Tool;
@@ -79,7 +78,7 @@ namespace PirnterUtility
 
         private void MessageBoxUIUpdate(string msg)
         {
-            this.ShowOperationResultOrMessageBox(PrinterUtility.Tool.CommResultType.Success, msg);
+            ShowOperationResultOrMessageBox(PrinterUtility.Tool.CommResultType.Success, msg);
         }
 
         private void EnableOrDisableBtn(bool isEnable)

@@ -1,7 +1,6 @@
 using GalaSoft.MvvmLight;
 using InTheHand.Net.Bluetooth;
 using InTheHand.Net.Sockets;
-using InTheHand.Windows.Forms;
 using Microsoft.Win32;
 using System;
 using System.Collections.Generic;
@@ -101,9 +100,9 @@ namespace PirnterUtility {
 		public BluetoothDeviceInfo[] getBTDevice() {
 
 			BluetoothClient btClient = new BluetoothClient();
-			BluetoothRadio.PrimaryRadio.Mode = RadioMode.Connectable;
+			BluetoothRadio.Default.Mode = RadioMode.Connectable;
 			MessageBox.Show(this.FindResource("BTSearch") as string);
-			BluetoothDeviceInfo[] peers = btClient.DiscoverDevices();
+			BluetoothDeviceInfo[] peers = btClient.DiscoverDevices().ToArray();
 			return peers;
 		}
 

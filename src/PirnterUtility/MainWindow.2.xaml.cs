@@ -18,8 +18,6 @@ using System.Diagnostics;
 using PirnterUtility.Models;
 using PirnterUtility.ViewModels;
 using PirnterUtility.Tool;
-using PirnterUtility.UserControls;
-using PirnterUtility.Views;
 using PirnterUtility;
 using PrinterUtility.Tool;
 namespace PirnterUtility

@@ -1,5 +1,4 @@
 using PirnterUtility.Tool;
-using PirnterUtility.Windows;
 using System;
 using System.Collections.Generic;
 using System.Linq;

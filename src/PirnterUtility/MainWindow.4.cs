@@ -13,7 +13,7 @@ namespace PirnterUtility
         /// <param name="dataType">傳送給印表機的設定之資料型態</param>
         /// <param name="sizeCmd">傳送給印表機的取得尺寸方法</param>
         /// <param name="dataCmd">傳送給印表機的取得資料方法</param>
-        private void SerialPortConnect(string dataType, string sizeCmd, string dataCmd, bool isSetWifi)
+        private void SerialPortConnect(string dataType, string sizeCmd = null, string dataCmd = null, bool isSetWifi = false)
         {
             PirnterUtility.Tool.RS232Connect.CloseSerialPort();
 

@@ -3,14 +3,11 @@ using System.Net.NetworkInformation;
 using System.Windows;
 using System.Windows.Controls;
 using PirnterUtility.ViewModels;
-using PirnterUtility.ViewModels.Base;
 using PirnterUtility.Tool;
-using PirnterUtility.Base;
 using System.Windows.Media;
 using Color = System.Windows.Media.Color;
 using Application = System.Windows.Application;
 using InTheHand.Net.Sockets;
-using PirnterUtility.command;
 
 namespace PirnterUtility
 {

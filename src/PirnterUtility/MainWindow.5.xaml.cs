@@ -16,7 +16,6 @@ using Microsoft.Win32;
 using System.Windows.Threading;
 using System.Reflection;
 using System.Windows.Interactivity;
-using PirnterUtility.Commands;
 
 namespace PirnterUtility
 {

@@ -9,7 +9,6 @@ using GalaSoft.MvvmLight;
 using Microsoft.Win32;
 using PirnterUtility.Models;
 using PirnterUtility.Struct;
-using PirnterUtility.Theme;
 using PirnterUtility.Tool;
 using PrinterUtility;
 

@@ -3,7 +3,6 @@ using System.IO.Ports;
 using System.Windows;
 using Microsoft.Win32;
 using System.Windows.Controls;
-using Microsoft.Windows.Controls;
 using System.Windows.Media.Animation;
 
 namespace PirnterUtility
@@ -30,16 +29,16 @@ namespace PirnterUtility
                     {
                         case "USB":
                             EnableOrDisableBtn(false);
-                            Tool.USBConnect.USBConnectAndSendCmd("SetREWINDER");
+                            USBConnectAndSendCmd("SetREWINDER");
                             break;
                         case "WIFI":
-                            Tool.SocketConnect.SocketConnectAndSendCmd("W", "SetREWINDER");
+                            SocketConnectAndSendCmd("W", "SetREWINDER");
                             break;
                         case "RS232":
-                            Tool.RS232Connect.SerialPortConnect("SetREWINDER");
+                            SerialPortConnect("SetREWINDER");
                             break;
                         case "Ethernet":
-                            Tool.SocketConnect.SocketConnectAndSendCmd("E", "SetREWINDER");
+                            SocketConnectAndSendCmd("E", "SetREWINDER");
                             break;
                     }
                 }
@@ -61,16 +60,16 @@ namespace PirnterUtility
                 switch (DeviceType)
                 {
                     case "USB":
-                        Tool.USBConnect.USBConnectAndSendCmd("DV", "&GET,DV,U,s\r\n", "&GET,DV,U,d\r\n");
+                        USBConnectAndSendCmd("DV", "&GET,DV,U,s\r\n", "&GET,DV,U,d\r\n");
                         break;
                     case "WIFI":
-                        Tool.SocketConnect.SocketConnectAndSendCmd("W", "DV", "&GET,DV,W,s\r\n", "&GET,DV,W,d\r\n");
+                        SocketConnectAndSendCmd("W", "DV", "&GET,DV,W,s\r\n", "&GET,DV,W,d\r\n");
                         break;
                     case "RS232":
-                        Tool.RS232Connect.SerialPortConnect("DV", "&GET,DV,R,s\r\n", "&GET,DV,R,d\r\n");
+                        SerialPortConnect("DV", "&GET,DV,R,s\r\n", "&GET,DV,R,d\r\n");
                         break;
                     case "Ethernet":
-                        Tool.SocketConnect.SocketConnectAndSendCmd("E", "DV", "&GET,DV,E,s\r\n", "&GET,DV,E,d\r\n");
+                        SocketConnectAndSendCmd("E", "DV", "&GET,DV,E,s\r\n", "&GET,DV,E,d\r\n");
                         break;
                 }
             });
@@ -92,16 +91,16 @@ namespace PirnterUtility
                     {
                         case "USB":
                             EnableOrDisableBtn(false);
-                            Tool.USBConnect.USBConnectAndSendCmd("SetDevice");
+                            USBConnectAndSendCmd("SetDevice");
                             break;
                         case "WIFI":
-                            Tool.SocketConnect.SocketConnectAndSendCmd("W", "SetDevice");
+                            SocketConnectAndSendCmd("W", "SetDevice");
                             break;
                         case "RS232":
-                            Tool.RS232Connect.SerialPortConnect("SetDevice");
+                            SerialPortConnect("SetDevice");
                             break;
                         case "Ethernet":
-                            Tool.SocketConnect.SocketConnectAndSendCmd("E", "SetDevice");
+                            SocketConnectAndSendCmd("E", "SetDevice");
                             break;
                     }
                 }
@@ -120,16 +119,16 @@ namespace PirnterUtility
             switch (DeviceType)
             {
                 case "USB":
-                    Tool.USBConnect.USBConnectAndSendCmd("", "\r\n");
+                    USBConnectAndSendCmd("", "\r\n");
                     break;
                 case "WIFI":
-                    Tool.SocketConnect.SocketConnectAndSendCmd("W", "", "\r\n");
+                    SocketConnectAndSendCmd("W", "", "\r\n");
                     break;
                 case "RS232":
-                    Tool.RS232Connect.SerialPortConnect("", "\n");
+                    SerialPortConnect("", "\n");
                     break;
                 case "Ethernet":
-                    Tool.SocketConnect.SocketConnectAndSendCmd("E", "", "\r\n");
+                    SocketConnectAndSendCmd("E", "", "\r\n");
                     break;
             }
         }
@@ -145,16 +144,16 @@ namespace PirnterUtility
             switch (DeviceType)
             {
                 case "USB":
-                    Tool.USBConnect.USBConnectAndSendCmd("Default", "&TEST,DUMP,U,1\r\n");
+                    USBConnectAndSendCmd("Default", "&TEST,DUMP,U,1\r\n");
                     break;
                 case "WIFI":
-                    Tool.SocketConnect.SocketConnectAndSendCmd("W", "Default", "&TEST,DUMP,W,1\r\n");
+                    SocketConnectAndSendCmd("W", "Default", "&TEST,DUMP,W,1\r\n");
                     break;
                 case "RS232":
-                    Tool.RS232Connect.SerialPortConnect("Default", "&TEST,DUMP,R,1\r\n");
+                    SerialPortConnect("Default", "&TEST,DUMP,R,1\r\n");
                     break;
                 case "Ethernet":
-                    Tool.SocketConnect.SocketConnectAndSendCmd("E", "Default", "&TEST,DUMP,E,1\r\n");
+                    SocketConnectAndSendCmd("E", "Default", "&TEST,DUMP,E,1\r\n");
                     break;
             }
         }
@@ -181,37 +180,37 @@ namespace PirnterUtility
                         switch (DeviceType)
                         {
                             case "USB":
-                                Tool.USBConnect.USBConnectAndSendCmd("ReadRFIDTagType");
-                                Tool.USBConnect.USBConnectAndSendCmd("Default", "&RFID_ANTENNA,U,1\r\n");
+                                USBConnectAndSendCmd("ReadRFIDTagType");
+                                USBConnectAndSendCmd("Default", "&RFID_ANTENNA,U,1\r\n");
                                 Tool.USBConnect.IsReadRFID = true;
-                                Tool.USBConnect.USBConnectAndSendCmd("ReadUHFGen2");
+                                USBConnectAndSendCmd("ReadUHFGen2");
                                 Tool.USBConnect.IsReadRFID = false;
-                                Tool.USBConnect.USBConnectAndSendCmd("Default", "&RFID_ANTENNA,U,0\r\n");
+                                USBConnectAndSendCmd("Default", "&RFID_ANTENNA,U,0\r\n");
                                 Tool.USBConnect.isCMDPass = false;
                                 break;
                             case "WIFI":
-                                Tool.SocketConnect.SocketConnectAndSendCmd("W", "ReadRFIDTagType");
-                                Tool.SocketConnect.SocketConnectAndSendCmd("W", "Default", "&RFID_ANTENNA,W,1\r\n");
+                                SocketConnectAndSendCmd("W", "ReadRFIDTagType");
+                                SocketConnectAndSendCmd("W", "Default", "&RFID_ANTENNA,W,1\r\n");
                                 Tool.SocketConnect.IsReadRFID = true;
-                                Tool.SocketConnect.SocketConnectAndSendCmd("W", "ReadUHFGen2");
+                                SocketConnectAndSendCmd("W", "ReadUHFGen2");
                                 Tool.SocketConnect.IsReadRFID = false;
-                                Tool.SocketConnect.SocketConnectAndSendCmd("W", "Default", "&RFID_ANTENNA,W,0\r\n");
+                                SocketConnectAndSendCmd("W", "Default", "&RFID_ANTENNA,W,0\r\n");
                                 break;
                             case "RS232":
-                                Tool.RS232Connect.SerialPortConnect("ReadRFIDTagType");
-                                    Tool.RS232Connect.SerialPortConnect("Default", "&RFID_ANTENNA,R,1\r\n");
+                                SerialPortConnect("ReadRFIDTagType");
+                                    SerialPortConnect("Default", "&RFID_ANTENNA,R,1\r\n");
                                 Tool.RS232Connect.IsReadRFID = true;
-                                    Tool.RS232Connect.SerialPortConnect("ReadUHFGen2");
+                                    SerialPortConnect("ReadUHFGen2");
                                 Tool.RS232Connect.IsReadRFID = false;
-                                Tool.RS232Connect.SerialPortConnect("Default", "&RFID_ANTENNA,R,0\r\n");
+                                SerialPortConnect("Default", "&RFID_ANTENNA,R,0\r\n");
                                 break;
                             case "Ethernet":
-                                Tool.SocketConnect.SocketConnectAndSendCmd("E", "ReadRFIDTagType");
-                                Tool.SocketConnect.SocketConnectAndSendCmd("E", "Default", "&RFID_ANTENNA,E,1\r\n");
+                                SocketConnectAndSendCmd("E", "ReadRFIDTagType");
+                                SocketConnectAndSendCmd("E", "Default", "&RFID_ANTENNA,E,1\r\n");
                                 Tool.SocketConnect.IsReadRFID = true;
-                                Tool.SocketConnect.SocketConnectAndSendCmd("E", "ReadUHFGen2");
+                                SocketConnectAndSendCmd("E", "ReadUHFGen2");
                                 Tool.SocketConnect.IsReadRFID = false;
-                                Tool.SocketConnect.SocketConnectAndSendCmd("E", "Default", "&RFID_ANTENNA,E,0\r\n");
+                                SocketConnectAndSendCmd("E", "Default", "&RFID_ANTENNA,E,0\r\n");
                                 break;
                         }
                     }
@@ -294,25 +293,25 @@ namespace PirnterUtility
                             switch (DeviceType)
                             {
                                 case "USB":
-                                    Tool.USBConnect.USBConnectAndSendCmd("Default", "&RFID_ANTENNA,U,1\r\n");
-                                    Tool.USBConnect.USBConnectAndSendCmd("SetDataUHF");
-                                    Tool.USBConnect.USBConnectAndSendCmd("Default", "&RFID_ANTENNA,U,0\r\n");
+                                    USBConnectAndSendCmd("Default", "&RFID_ANTENNA,U,1\r\n");
+                                    USBConnectAndSendCmd("SetDataUHF");
+                                    USBConnectAndSendCmd("Default", "&RFID_ANTENNA,U,0\r\n");
                                     Tool.USBConnect.isCMDPass = false;
                                     break;
                                 case "WIFI":
-                                    Tool.SocketConnect.SocketConnectAndSendCmd("W", "Default", "&RFID_ANTENNA,W,1\r\n");
-                                    Tool.SocketConnect.SocketConnectAndSendCmd("W", "SetDataUHF");
-                                    Tool.SocketConnect.SocketConnectAndSendCmd("W", "Default", "&RFID_ANTENNA,W,0\r\n");
+                                    SocketConnectAndSendCmd("W", "Default", "&RFID_ANTENNA,W,1\r\n");
+                                    SocketConnectAndSendCmd("W", "SetDataUHF");
+                                    SocketConnectAndSendCmd("W", "Default", "&RFID_ANTENNA,W,0\r\n");
                                     break;
                                 case "RS232":
-                                    Tool.RS232Connect.SerialPortConnect("Default", "&RFID_ANTENNA,R,1\r\n");
-                                    Tool.RS232Connect.SerialPortConnect("SetDataUHF");
-                                    Tool.RS232Connect.SerialPortConnect("Default", "&RFID_ANTENNA,R,0\r\n");
+                                    SerialPortConnect("Default", "&RFID_ANTENNA,R,1\r\n");
+                                    SerialPortConnect("SetDataUHF");
+                                    SerialPortConnect("Default", "&RFID_ANTENNA,R,0\r\n");
                                     break;
                                 case "Ethernet":
-                                    Tool.SocketConnect.SocketConnectAndSendCmd("E", "Default", "&RFID_ANTENNA,E,1\r\n");
-                                    Tool.SocketConnect.SocketConnectAndSendCmd("E", "SetDataUHF");
-                                    Tool.SocketConnect.SocketConnectAndSendCmd("E", "Default", "&RFID_ANTENNA,E,0\r\n");
+                                    SocketConnectAndSendCmd("E", "Default", "&RFID_ANTENNA,E,1\r\n");
+                                    SocketConnectAndSendCmd("E", "SetDataUHF");
+                                    SocketConnectAndSendCmd("E", "Default", "&RFID_ANTENNA,E,0\r\n");
                                     break;
                             }
                         }
@@ -385,25 +384,25 @@ namespace PirnterUtility
                         switch (DeviceType)
                         {
                             case "USB":
-                                Tool.USBConnect.USBConnectAndSendCmd("Default", "&RFID_ANTENNA,U,1\r\n");
-                                Tool.USBConnect.USBConnectAndSendCmd("SetAccessPwdUHF");
-                                Tool.USBConnect.USBConnectAndSendCmd("Default", "&RFID_ANTENNA,U,0\r\n");
+                                USBConnectAndSendCmd("Default", "&RFID_ANTENNA,U,1\r\n");
+                                USBConnectAndSendCmd("SetAccessPwdUHF");
+                                USBConnectAndSendCmd("Default", "&RFID_ANTENNA,U,0\r\n");
                                 Tool.USBConnect.isCMDPass = false;
                                 break;
                             case "WIFI":
-                                Tool.SocketConnect.SocketConnectAndSendCmd("W", "Default", "&RFID_ANTENNA,W,1\r\n");
-                                Tool.SocketConnect.SocketConnectAndSendCmd("W", "SetAccessPwdUHF");
-                                Tool.SocketConnect.SocketConnectAndSendCmd("W", "Default", "&RFID_ANTENNA,W,0\r\n");
+                                SocketConnectAndSendCmd("W", "Default", "&RFID_ANTENNA,W,1\r\n");
+                                SocketConnectAndSendCmd("W", "SetAccessPwdUHF");
+                                SocketConnectAndSendCmd("W", "Default", "&RFID_ANTENNA,W,0\r\n");
                                 break;
                             case "RS232":
-                                Tool.RS232Connect.SerialPortConnect("Default", "&RFID_ANTENNA,R,1\r\n");
-                                Tool.RS232Connect.SerialPortConnect("SetAccessPwdUHF");
-                                Tool.RS232Connect.SerialPortConnect("Default", "&RFID_ANTENNA,R,0\r\n");
+                                SerialPortConnect("Default", "&RFID_ANTENNA,R,1\r\n");
+                                SerialPortConnect("SetAccessPwdUHF");
+                                SerialPortConnect("Default", "&RFID_ANTENNA,R,0\r\n");
                                 break;
                             case "Ethernet":
-                                Tool.SocketConnect.SocketConnectAndSendCmd("E", "Default", "&RFID_ANTENNA,E,1\r\n");
-                                Tool.SocketConnect.SocketConnectAndSendCmd("E", "SetAccessPwdUHF");
-                                Tool.SocketConnect.SocketConnectAndSendCmd("E", "Default", "&RFID_ANTENNA,E,0\r\n");
+                                SocketConnectAndSendCmd("E", "Default", "&RFID_ANTENNA,E,1\r\n");
+                                SocketConnectAndSendCmd("E", "SetAccessPwdUHF");
+                                SocketConnectAndSendCmd("E", "Default", "&RFID_ANTENNA,E,0\r\n");
                                 break;
                         }
                     }
@@ -436,25 +435,25 @@ namespace PirnterUtility
                             switch (DeviceType)
                             {
                                 case "USB":
-                                    Tool.USBConnect.USBConnectAndSendCmd("Default", "&RFID_ANTENNA,U,1\r\n");
-                                    Tool.USBConnect.USBConnectAndSendCmd("ReadAccessPwdUHF");
-                                    Tool.USBConnect.USBConnectAndSendCmd("Default", "&RFID_ANTENNA,U,0\r\n");
+                                    USBConnectAndSendCmd("Default", "&RFID_ANTENNA,U,1\r\n");
+                                    USBConnectAndSendCmd("ReadAccessPwdUHF");
+                                    USBConnectAndSendCmd("Default", "&RFID_ANTENNA,U,0\r\n");
                                     Tool.USBConnect.isCMDPass = false;
                                     break;
                                 case "WIFI":
-                                    Tool.SocketConnect.SocketConnectAndSendCmd("W", "Default", "&RFID_ANTENNA,W,1\r\n");
-                                    Tool.SocketConnect.SocketConnectAndSendCmd("W", "ReadAccessPwdUHF");
-                                    Tool.SocketConnect.SocketConnectAndSendCmd("W", "Default", "&RFID_ANTENNA,W,0\r\n");
+                                    SocketConnectAndSendCmd("W", "Default", "&RFID_ANTENNA,W,1\r\n");
+                                    SocketConnectAndSendCmd("W", "ReadAccessPwdUHF");
+                                    SocketConnectAndSendCmd("W", "Default", "&RFID_ANTENNA,W,0\r\n");
                                     break;
                                 case "RS232":
-                                    Tool.RS232Connect.SerialPortConnect("Default", "&RFID_ANTENNA,R,1\r\n");
-                                    Tool.RS232Connect.SerialPortConnect("ReadAccessPwdUHF");
-                                    Tool.RS232Connect.SerialPortConnect("Default", "&RFID_ANTENNA,R,0\r\n");
+                                    SerialPortConnect("Default", "&RFID_ANTENNA,R,1\r\n");
+                                    SerialPortConnect("ReadAccessPwdUHF");
+                                    SerialPortConnect("Default", "&RFID_ANTENNA,R,0\r\n");
                                     break;
                                 case "Ethernet":
-                                    Tool.SocketConnect.SocketConnectAndSendCmd("E", "Default", "&RFID_ANTENNA,E,1\r\n");
-                                    Tool.SocketConnect.SocketConnectAndSendCmd("E", "ReadAccessPwdUHF");
-                                    Tool.SocketConnect.SocketConnectAndSendCmd("E", "Default", "&RFID_ANTENNA,E,0\r\n");
+                                    SocketConnectAndSendCmd("E", "Default", "&RFID_ANTENNA,E,1\r\n");
+                                    SocketConnectAndSendCmd("E", "ReadAccessPwdUHF");
+                                    SocketConnectAndSendCmd("E", "Default", "&RFID_ANTENNA,E,0\r\n");
                                     break;
                             }
                         }
@@ -467,25 +466,25 @@ namespace PirnterUtility
                     switch (DeviceType)
                     {
                         case "USB":
-                            Tool.USBConnect.USBConnectAndSendCmd("Default", "&RFID_ANTENNA,U,1\r\n");
-                            Tool.USBConnect.USBConnectAndSendCmd("ReadAccessPwdUHF");
-                            Tool.USBConnect.USBConnectAndSendCmd("Default", "&RFID_ANTENNA,U,0\r\n");
+                            USBConnectAndSendCmd("Default", "&RFID_ANTENNA,U,1\r\n");
+                            USBConnectAndSendCmd("ReadAccessPwdUHF");
+                            USBConnectAndSendCmd("Default", "&RFID_ANTENNA,U,0\r\n");
                             Tool.USBConnect.isCMDPass = false;
                             break;
                         case "WIFI":
-                            Tool.SocketConnect.SocketConnectAndSendCmd("W", "Default", "&RFID_ANTENNA,W,1\r\n");
-                            Tool.SocketConnect.SocketConnectAndSendCmd("W", "ReadAccessPwdUHF");
-                            Tool.SocketConnect.SocketConnectAndSendCmd("W", "Default", "&RFID_ANTENNA,W,0\r\n");
+                            SocketConnectAndSendCmd("W", "Default", "&RFID_ANTENNA,W,1\r\n");
+                            SocketConnectAndSendCmd("W", "ReadAccessPwdUHF");
+                            SocketConnectAndSendCmd("W", "Default", "&RFID_ANTENNA,W,0\r\n");
                             break;
                         case "RS232":
-                            Tool.RS232Connect.SerialPortConnect("Default", "&RFID_ANTENNA,R,1\r\n");
-                            Tool.RS232Connect.SerialPortConnect("ReadAccessPwdUHF");
-                            Tool.RS232Connect.SerialPortConnect("Default", "&RFID_ANTENNA,R,0\r\n");
+                            SerialPortConnect("Default", "&RFID_ANTENNA,R,1\r\n");
+                            SerialPortConnect("ReadAccessPwdUHF");
+                            SerialPortConnect("Default", "&RFID_ANTENNA,R,0\r\n");
                             break;
                         case "Ethernet":
-                            Tool.SocketConnect.SocketConnectAndSendCmd("E", "Default", "&RFID_ANTENNA,E,1\r\n");
-                            Tool.SocketConnect.SocketConnectAndSendCmd("E", "ReadAccessPwdUHF");
-                            Tool.SocketConnect.SocketConnectAndSendCmd("E", "Default", "&RFID_ANTENNA,E,0\r\n");
+                            SocketConnectAndSendCmd("E", "Default", "&RFID_ANTENNA,E,1\r\n");
+                            SocketConnectAndSendCmd("E", "ReadAccessPwdUHF");
+                            SocketConnectAndSendCmd("E", "Default", "&RFID_ANTENNA,E,0\r\n");
                             break;
                     }
                 }
@@ -549,25 +548,25 @@ namespace PirnterUtility
                         switch (DeviceType)
                         {
                             case "USB":
-                                Tool.USBConnect.USBConnectAndSendCmd("Default", "&RFID_ANTENNA,U,1\r\n");
-                                Tool.USBConnect.USBConnectAndSendCmd("SetKillPwdUHF");
-                                Tool.USBConnect.USBConnectAndSendCmd("Default", "&RFID_ANTENNA,U,0\r\n");
+                                USBConnectAndSendCmd("Default", "&RFID_ANTENNA,U,1\r\n");
+                                USBConnectAndSendCmd("SetKillPwdUHF");
+                                USBConnectAndSendCmd("Default", "&RFID_ANTENNA,U,0\r\n");
                                 Tool.USBConnect.isCMDPass = false;
                                 break;
                             case "WIFI":
-                                Tool.SocketConnect.SocketConnectAndSendCmd("W", "Default", "&RFID_ANTENNA,W,1\r\n");
-                                Tool.SocketConnect.SocketConnectAndSendCmd("W", "SetKillPwdUHF");
-                                Tool.SocketConnect.SocketConnectAndSendCmd("W", "Default", "&RFID_ANTENNA,W,0\r\n");
+                                SocketConnectAndSendCmd("W", "Default", "&RFID_ANTENNA,W,1\r\n");
+                                SocketConnectAndSendCmd("W", "SetKillPwdUHF");
+                                SocketConnectAndSendCmd("W", "Default", "&RFID_ANTENNA,W,0\r\n");
                                 break;
                             case "RS232":
-                                Tool.RS232Connect.SerialPortConnect("Default", "&RFID_ANTENNA,R,1\r\n");
-                                Tool.RS232Connect.SerialPortConnect("SetKillPwdUHF");
-                                Tool.RS232Connect.SerialPortConnect("Default", "&RFID_ANTENNA,R,0\r\n");
+                                SerialPortConnect("Default", "&RFID_ANTENNA,R,1\r\n");
+                                SerialPortConnect("SetKillPwdUHF");
+                                SerialPortConnect("Default", "&RFID_ANTENNA,R,0\r\n");
                                 break;
                             case "Ethernet":
-                                Tool.SocketConnect.SocketConnectAndSendCmd("E", "Default", "&RFID_ANTENNA,E,1\r\n");
-                                Tool.SocketConnect.SocketConnectAndSendCmd("E", "SetKillPwdUHF");
-                                Tool.SocketConnect.SocketConnectAndSendCmd("E", "Default", "&RFID_ANTENNA,E,0\r\n");
+                                SocketConnectAndSendCmd("E", "Default", "&RFID_ANTENNA,E,1\r\n");
+                                SocketConnectAndSendCmd("E", "SetKillPwdUHF");
+                                SocketConnectAndSendCmd("E", "Default", "&RFID_ANTENNA,E,0\r\n");
                                 break;
                         }
                     }
@@ -600,25 +599,25 @@ namespace PirnterUtility
                             switch (DeviceType)
                             {
                                 case "USB":
-                                    Tool.USBConnect.USBConnectAndSendCmd("Default", "&RFID_ANTENNA,U,1\r\n");
-                                    Tool.USBConnect.USBConnectAndSendCmd("ReadKillPwdUHF");
-                                    Tool.USBConnect.USBConnectAndSendCmd("Default", "&RFID_ANTENNA,U,0\r\n");
+                                    USBConnectAndSendCmd("Default", "&RFID_ANTENNA,U,1\r\n");
+                                    USBConnectAndSendCmd("ReadKillPwdUHF");
+                                    USBConnectAndSendCmd("Default", "&RFID_ANTENNA,U,0\r\n");
                                     Tool.USBConnect.isCMDPass = false;
                                     break;
                                 case "WIFI":
-                                    Tool.SocketConnect.SocketConnectAndSendCmd("W", "Default", "&RFID_ANTENNA,W,1\r\n");
-                                    Tool.SocketConnect.SocketConnectAndSendCmd("W", "ReadKillPwdUHF");
-                                    Tool.SocketConnect.SocketConnectAndSendCmd("W", "Default", "&RFID_ANTENNA,W,0\r\n");
+                                    SocketConnectAndSendCmd("W", "Default", "&RFID_ANTENNA,W,1\r\n");
+                                    SocketConnectAndSendCmd("W", "ReadKillPwdUHF");
+                                    SocketConnectAndSendCmd("W", "Default", "&RFID_ANTENNA,W,0\r\n");
                                     break;
                                 case "RS232":
-                                    Tool.RS232Connect.SerialPortConnect("Default", "&RFID_ANTENNA,R,1\r\n");
-                                    Tool.RS232Connect.SerialPortConnect("ReadKillPwdUHF");
-                                    Tool.RS232Connect.SerialPortConnect("Default", "&RFID_ANTENNA,R,0\r\n");
+                                    SerialPortConnect("Default", "&RFID_ANTENNA,R,1\r\n");
+                                    SerialPortConnect("ReadKillPwdUHF");
+                                    SerialPortConnect("Default", "&RFID_ANTENNA,R,0\r\n");
                                     break;
                                 case "Ethernet":
-                                    Tool.SocketConnect.SocketConnectAndSendCmd("E", "Default", "&RFID_ANTENNA,E,1\r\n");
-                                    Tool.SocketConnect.SocketConnectAndSendCmd("E", "ReadKillPwdUHF");
-                                    Tool.SocketConnect.SocketConnectAndSendCmd("E", "Default", "&RFID_ANTENNA,E,0\r\n");
+                                    SocketConnectAndSendCmd("E", "Default", "&RFID_ANTENNA,E,1\r\n");
+                                    SocketConnectAndSendCmd("E", "ReadKillPwdUHF");
+                                    SocketConnectAndSendCmd("E", "Default", "&RFID_ANTENNA,E,0\r\n");
                                     break;
                             }
                         }
@@ -631,25 +630,25 @@ namespace PirnterUtility
                     switch (DeviceType)
                     {
                         case "USB":
-                            Tool.USBConnect.USBConnectAndSendCmd("Default", "&RFID_ANTENNA,U,1\r\n");
-                            Tool.USBConnect.USBConnectAndSendCmd("ReadKillPwdUHF");
-                            Tool.USBConnect.USBConnectAndSendCmd("Default", "&RFID_ANTENNA,U,0\r\n");
+                            USBConnectAndSendCmd("Default", "&RFID_ANTENNA,U,1\r\n");
+                            USBConnectAndSendCmd("ReadKillPwdUHF");
+                            USBConnectAndSendCmd("Default", "&RFID_ANTENNA,U,0\r\n");
                             Tool.USBConnect.isCMDPass = false;
                             break;
                         case "WIFI":
-                            Tool.SocketConnect.SocketConnectAndSendCmd("W", "Default", "&RFID_ANTENNA,W,1\r\n");
-                            Tool.SocketConnect.SocketConnectAndSendCmd("W", "ReadKillPwdUHF");
-                            Tool.SocketConnect.SocketConnectAndSendCmd("W", "Default", "&RFID_ANTENNA,W,0\r\n");
+                            SocketConnectAndSendCmd("W", "Default", "&RFID_ANTENNA,W,1\r\n");
+                            SocketConnectAndSendCmd("W", "ReadKillPwdUHF");
+                            SocketConnectAndSendCmd("W", "Default", "&RFID_ANTENNA,W,0\r\n");
                             break;
                         case "RS232":
-                            Tool.RS232Connect.SerialPortConnect("Default", "&RFID_ANTENNA,R,1\r\n");
-                            Tool.RS232Connect.SerialPortConnect("ReadKillPwdUHF");
-                            Tool.RS232Connect.SerialPortConnect("Default", "&RFID_ANTENNA,R,0\r\n");
+                            SerialPortConnect("Default", "&RFID_ANTENNA,R,1\r\n");
+                            SerialPortConnect("ReadKillPwdUHF");
+                            SerialPortConnect("Default", "&RFID_ANTENNA,R,0\r\n");
                             break;
                         case "Ethernet":
-                            Tool.SocketConnect.SocketConnectAndSendCmd("E", "Default", "&RFID_ANTENNA,E,1\r\n");
-                            Tool.SocketConnect.SocketConnectAndSendCmd("E", "ReadKillPwdUHF");
-                            Tool.SocketConnect.SocketConnectAndSendCmd("E", "Default", "&RFID_ANTENNA,E,0\r\n");
+                            SocketConnectAndSendCmd("E", "Default", "&RFID_ANTENNA,E,1\r\n");
+                            SocketConnectAndSendCmd("E", "ReadKillPwdUHF");
+                            SocketConnectAndSendCmd("E", "Default", "&RFID_ANTENNA,E,0\r\n");
                             break;
                     }
                 }
@@ -674,25 +673,25 @@ namespace PirnterUtility
                         switch (DeviceType)
                         {
                             case "USB":
-                                Tool.USBConnect.USBConnectAndSendCmd("Default", "&RFID_ANTENNA,U,1\r\n");
-                                Tool.USBConnect.USBConnectAndSendCmd("KillTagUHF");
-                                Tool.USBConnect.USBConnectAndSendCmd("Default", "&RFID_ANTENNA,U,0\r\n");
+                                USBConnectAndSendCmd("Default", "&RFID_ANTENNA,U,1\r\n");
+                                USBConnectAndSendCmd("KillTagUHF");
+                                USBConnectAndSendCmd("Default", "&RFID_ANTENNA,U,0\r\n");
                                 Tool.USBConnect.isCMDPass = false;
                                 break;
                             case "WIFI":
-                                Tool.SocketConnect.SocketConnectAndSendCmd("W", "Default", "&RFID_ANTENNA,W,1\r\n");
-                                Tool.SocketConnect.SocketConnectAndSendCmd("W", "KillTagUHF");
-                                Tool.SocketConnect.SocketConnectAndSendCmd("W", "Default", "&RFID_ANTENNA,W,0\r\n");
+                                SocketConnectAndSendCmd("W", "Default", "&RFID_ANTENNA,W,1\r\n");
+                                SocketConnectAndSendCmd("W", "KillTagUHF");
+                                SocketConnectAndSendCmd("W", "Default", "&RFID_ANTENNA,W,0\r\n");
                                 break;
                             case "RS232":
-                                Tool.RS232Connect.SerialPortConnect("Default", "&RFID_ANTENNA,R,1\r\n");
-                                Tool.RS232Connect.SerialPortConnect("KillTagUHF");
-                                Tool.RS232Connect.SerialPortConnect("Default", "&RFID_ANTENNA,R,0\r\n");
+                                SerialPortConnect("Default", "&RFID_ANTENNA,R,1\r\n");
+                                SerialPortConnect("KillTagUHF");
+                                SerialPortConnect("Default", "&RFID_ANTENNA,R,0\r\n");
                                 break;
                             case "Ethernet":
-                                Tool.SocketConnect.SocketConnectAndSendCmd("E", "Default", "&RFID_ANTENNA,E,1\r\n");
-                                Tool.SocketConnect.SocketConnectAndSendCmd("E", "KillTagUHF");
-                                Tool.SocketConnect.SocketConnectAndSendCmd("E", "Default", "&RFID_ANTENNA,E,0\r\n");
+                                SocketConnectAndSendCmd("E", "Default", "&RFID_ANTENNA,E,1\r\n");
+                                SocketConnectAndSendCmd("E", "KillTagUHF");
+                                SocketConnectAndSendCmd("E", "Default", "&RFID_ANTENNA,E,0\r\n");
                                 break;
                         }
                     }

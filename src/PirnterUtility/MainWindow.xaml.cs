@@ -7,12 +7,6 @@ using System.Net.NetworkInformation;
 using System.Security.Principal;
 using System.Windows.Media.Animation;
 using PirnterUtility;
-using PirnterUtility.Device;
-using PirnterUtility.Device.Serial;
-using PirnterUtility.Device.Ethernet;
-using PirnterUtility.Device.SAP;
-using PirnterUtility.Device.USB;
-using PirnterUtility.Device.SPP;
 using PirnterUtility.Tool;
 using PirnterUtility.Struct;
 using GalaSoft.MvvmLight;
@@ -43,6 +37,17 @@ namespace PirnterUtility
         private const int CURRENT_SNMP_ENABLE_LENGTH               = 0x01;
         private const int CURRENT_SNMP_DISABLE_LENGTH              = 0x13;
         private const int CURRENT_TOTTAL_LENGTH                    = 0x78;
+        //单位下拉框索引与预留长度输入框边距
+        private const int Zero_Degree = 0;
+        private const int One_Degree = 1;
+        private const int Two_Degree = 2;
+        private const int Set_TextBox_Minus_One = -1;
+        private const int Set_MarginLeft_One = 1;
+        private const int Set_MarginLeft_Four = 4;
+        private const int Set_MarginLeft_Eleven = 11;
+        private const int Set_MarginLeft_Fifteen = 15;
+        private const int Set_MarginTop_Five = 5;
+        private const int Set_MarginBottom_Seven = 7;
         #endregion
         #region Printer Setting/General Settings/Sensor Settings/RFID Module Settings   
         //打印机信息，回读使用
@@ -145,8 +150,6 @@ namespace PirnterUtility
 
         #region USB
 
-        //读取USB端口返回数据
-        bool isUSBFinishReceiveData = false;
         private const int DEVICE_SETTING_LEGACY_SIZE = 0x120;   // 288 bytes — no WIFI Firewall
         private const int DEVICE_SETTING_FIREWALL_SIZE = 0x128; // 296 bytes — with WIFI Firewall
         private bool _currentDeviceSupportsWifiFirewall = false;
@@ -169,7 +172,6 @@ namespace PirnterUtility
 
         #region Network/TCP/IP/Ethernet
         //Ping与arp方式并行，计时器周期0.5s
-        private System.Timers.Timer timer;
         private int timerCount = 0;
         //检测网关ip
         private string gateway;
@@ -191,7 +193,7 @@ namespace PirnterUtility
         private bool _isReadActionRunning;
         private bool _isClosing;
         private bool _cleanupDone;
-        private PirnterUtility.Tool.CommResultType _currentActionResultType = PirnterUtility.Tool.CommResultType.COMM_OK;
+        private PrinterUtility.Tool.CommResultType _currentActionResultType = PrinterUtility.Tool.CommResultType.None;
         private const string PrefaceCrLf10 = "\r\n\r\n\r\n\r\n\r\n\r\n\r\n\r\n\r\n\r\n";
 
         public MainWindow.ChangelogClass _Changelog;
@@ -200,10 +202,5 @@ namespace PirnterUtility
 
         // Registry path for saving user preferences
         private const string UserPreferencesRegistryPath = @"SOFTWARE\FentaTro";
-
-        public MainWindow()
-        {
-            InitializeComponent();
-        }
     }
 }

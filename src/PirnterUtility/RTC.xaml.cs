@@ -1,4 +1,4 @@
-using PirnterUtility.Struct.RTCStructure;
+using static PirnterUtility.Struct.RTCStructure;
 using PirnterUtility.Tool;
 using System;
 using System.Collections.Generic;

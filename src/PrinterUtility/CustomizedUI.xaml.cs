@@ -1,4 +1,3 @@
-using LinkOSDotNet;
 using System.Windows;
 using System.Windows.Controls;
 using PirnterUtility;

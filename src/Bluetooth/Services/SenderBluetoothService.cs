@@ -36,7 +36,7 @@ namespace Bluetooth.Services
                 {
                     // DiscoverDevices blocks while the search runs. Each result is wrapped in a
                     // Device, and the client is disposed once the list is built.
-                    BluetoothDeviceInfo[] devices = bluetoothClient.DiscoverDevices();
+                    var devices = bluetoothClient.DiscoverDevices();
 
                     foreach (BluetoothDeviceInfo device in devices)
                     {

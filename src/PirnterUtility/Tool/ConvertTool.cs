@@ -5,7 +5,7 @@
  * PI_SETTING. The other helpers format address bytes as text, remove three leading and two
  * trailing bytes from a buffer, and turn dotted decimal text back into bytes.
  */
-using PirnterUtility.Struct.PrinterSettings;
+using static PirnterUtility.Struct.PrinterSettings;
 using System;
 using System.Collections.Generic;
 using System.Linq;
