@@ -561,7 +561,7 @@ namespace PirnterUtility
                 if (Data == null || (Data.Length != expectedLegacy128Len && Data.Length != expectedLegacy132Len && Data.Length != expectedStandardLen))
                 {
                     ShowOperationResultOrMessageBox(
-                        PirnterUtility.Tool.CommResultType.ValidationFail,
+                        PrinterUtility.Tool.CommResultType.ValidationFail,
                         string.Format(
                             "PI 回包长度异常：实际 {0} 字节，应为 {1}、{2} 或 {3} 字节。",
                             Data == null ? 0 : Data.Length,
