@@ -1,4 +1,5 @@
 using static PirnterUtility.Struct.RTCStructure;
+using PirnterUtility.Struct;
 using PirnterUtility.Tool;
 using System;
 using System.Collections.Generic;
@@ -326,11 +327,11 @@ namespace PirnterUtility {
         private void SetRTCColumnData(Byte[] data) {
             byte[] rtc_data = null;
             if (Encoding.Default.GetString(data).Contains("FB:")) {
-                rtc_data = data.removeRedundantBtye();
+                rtc_data = ConvertTool.removeRedundantBtye(data);
             } else {
                 rtc_data = data;
             }
-            RTC_Object = (RTC_DATA)rtc_data.BytesToStruct(typeof(RTC_DATA));
+            RTC_Object = (RTC_DATA)ConvertTool.BytesToStruct(rtc_data, typeof(RTC_DATA));
             YearTxt.Text = RTC_Object.slYear.ToString();
             MonthTxt.Text = RTC_Object.slMonth.ToString();
             DayTxt.Text = RTC_Object.slDay.ToString();
