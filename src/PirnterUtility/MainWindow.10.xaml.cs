@@ -351,7 +351,7 @@ namespace PirnterUtility
 
             if (ReserveBlankLenTxt.Text != "")
             {
-                GNS.usReserveBlankLen_mm = (Byte)UnitChange.PixeltoMillim(ChkDPIandChangeUnitToPixel(Double.Parse(ReserveBlankLenTxt.Text)));
+                GNS.usReserveBlankLen_mm = (Byte)Math.Round(UnitChange.PixeltoMillim(ChkDPIandChangeUnitToPixel(Double.Parse(ReserveBlankLenTxt.Text))), MidpointRounding.AwayFromZero);
             }
 
             GNData = StructToBytes(GN_SETTING);

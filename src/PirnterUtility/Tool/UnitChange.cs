@@ -1,8 +1,8 @@
 /*
  * Converts label lengths between the printer's dots and the units the user picks ("dot", "mm",
  * "cm", "inch"), at the resolution in PrinterDPI. Dots are whole numbers, rounded half away from
- * zero; the Othersto… methods return display text with the decimals the settings page shows
- * (mm 0.0, cm 0.00, inch 0.000), fine enough that dots → text → dots gives the same dots back.
+ * zero; the Othersto... methods give the text the settings page shows, with its decimals (mm 0.0,
+ * cm 0.00, inch 0.000). Between mm, cm and inch no DPI is needed.
  */
 using System;
 
