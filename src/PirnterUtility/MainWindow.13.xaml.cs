@@ -1662,7 +1662,7 @@ namespace PirnterUtility
                             else if (sizeCmd.Contains("GET"))
                                 Tool.USBConnect.receiveTimes = 3;
                         }
-                        else if (sizeCmd.Contains("DEFAULT") || sizeCmd.Contains("TESTPRI   NT") || sizeCmd.Contains("RFID_VALIDNO") || sizeCmd.Contains("&RFID_VOIDNO") || sizeCmd.Contains("FORMFEED") || sizeCmd.Contains("RESET"))
+                        else if (sizeCmd.Contains("DEFAULT") || sizeCmd.Contains("TESTPRINT") || sizeCmd.Contains("RFID_VALIDNO") || sizeCmd.Contains("&RFID_VOIDNO") || sizeCmd.Contains("FORMFEED") || sizeCmd.Contains("RESET"))
                         {
                             Tool.USBConnect.receiveTimes = 0;
                         }
