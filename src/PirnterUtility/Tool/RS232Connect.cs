@@ -298,9 +298,9 @@ internal class RS232Connect
 			}
 
 			/// <summary>
-			/// Reads one line of at most 64 bytes. It rejects the line if it has no CRLF, ends in
-			/// n/N or g/G, does not start with "FB:", or carries a non-numeric or zero length;
-			/// otherwise it stores the length and sends dataCmd as a "Data" command.
+			/// Reads one line of at most 64 bytes. A line USBConnect.ParseSizeReply rejects is kept
+			/// as the reply, after ErrorMsg is set; otherwise it stores the length and sends dataCmd
+			/// as a "Data" command.
 			/// </summary>
 			public void ReceiveSize()
 			{
@@ -309,40 +309,11 @@ internal class RS232Connect
 					ErrorMsg = "";
 					byte[] buffer = new byte[64];
 					buffer = buffer.Take(ReceiveUntilCrlf(buffer)).ToArray();
-					string strBuffer = Encoding.Default.GetString(buffer);
-					string preview = Log_Tool.PreviewBytes(buffer);
-					Trace("RECV", CommResultType.None, preview);
-					// The byte just before CR, e.g. '0' in "FB:120\r\n".
-					byte commandByte = buffer.Length > 2 ? buffer[buffer.Length - 3] : (byte)0;
-					if (!EndsWithCrlf(buffer))
-					{
-						SetCommResult(CommResultType.UnknownAck, "Size response missing CRLF: " + preview);
-					}
-					else if (commandByte == (byte)'n' || commandByte == (byte)'N')
-					{
-						ErrorMsg = "N";
-						SetCommResult(CommResultType.FailAck, preview);
-					}
-					else if (commandByte == (byte)'g' || commandByte == (byte)'G')
-					{
-						ErrorMsg = "0";
-						SetCommResult(CommResultType.FailAck, preview);
-					}
-					else if (!strBuffer.StartsWith("FB:"))
-					{
-						SetCommResult(CommResultType.UnknownAck, "Unexpected size response: " + preview);
-					}
-					// "FB:120\r\n" gives Substring(3, 3) = "120".
-					else if (!int.TryParse(strBuffer.Substring(3, strBuffer.Length - 5), out dataLength))
-					{
-						SetCommResult(CommResultType.UnknownAck, "Invalid size value: " + preview);
-					}
-					else if (dataLength == 0)
-					{
-						ErrorMsg = "0";
-						SetCommResult(CommResultType.FailAck, preview);
-					}
-					else
+					Trace("RECV", CommResultType.None, Log_Tool.PreviewBytes(buffer));
+					string errorMsg;
+					string message;
+					CommResultType sizeResult = USBConnect.ParseSizeReply(buffer, out dataLength, out errorMsg, out message);
+					if (sizeResult == CommResultType.None)
 					{
 						Trace("RECV", CommResultType.None, "Size=" + dataLength.ToString());
 						// This nested send runs on the current receive thread; it resets the flags
@@ -350,7 +321,8 @@ internal class RS232Connect
 						SerialPortSendCMD("Data", Encoding.Default.GetBytes(dataCmd), null, null, null, false);
 						return;
 					}
-					// A rejected size line is kept as the reply, after ErrorMsg is set.
+					ErrorMsg = errorMsg;
+					SetCommResult(sizeResult, message);
 					mRecevieData = buffer;
 					isReceiveData = true;
 				}
@@ -439,10 +411,8 @@ internal class RS232Connect
 			}
 
 			/// <summary>
-			/// Reads one reply line of at most 7 bytes and classifies it by substring, in this
-			/// order: OK counts as success only with a non-null msg; then "1" (Set) or "FB:0"
-			/// (SetUHF) is success; then "NG" or "0" (Set) or anything (SetUHF) is failure. A
-			/// SetUHF reply is kept in UHFMsg. Either way it ends by setting isReceiveData and
+			/// Reads one reply line of at most 7 bytes and classifies it as
+			/// USBConnect.ClassifySettingReply does. A SetUHF reply is kept in UHFMsg. Either way it ends by setting isReceiveData and
 			/// isSettingOK.
 			/// </summary>
 			private void ReceiveSetting(bool isUHF)
@@ -456,39 +426,30 @@ internal class RS232Connect
 					byte[] buffer = new byte[7];
 					string str = Encoding.Default.GetString(buffer, 0, ReceiveUntilCrlf(buffer));
 					string preview = Log_Tool.PreviewString(str);
-					bool isOK = str.Contains("OK") && msg != null;
 					if (isOldModule == true)
 					{//設定模式 只更新isOldModule 不開啟msg
-						if (!isOK && !str.Contains("1") && (str.Contains("NG") || str.Contains("0")))
+						if (USBConnect.ClassifySettingReply(str, false, msg != null) == CommResultType.FailAck)
 						{//不須更新chip
 							isOldModule = false;
 						}
 						SetCommResult(CommResultType.UnknownAck, preview);
 					}
-					else if (isOK || (isUHF ? str.Contains("FB:0") : str.Contains("1")))
+					else
 					{
+						CommResultType result = USBConnect.ClassifySettingReply(str, isUHF, msg != null);
 						if (isUHF)
 						{
 							UHFMsg = str;
 						}
-						SetCommResult(CommResultType.Success, preview);
-						if (!isUHF || !IsSetPCOK)
+						SetCommResult(result, preview);
+						if (result == CommResultType.Success && (!isUHF || !IsSetPCOK))
 						{
 							ShowResult(CommResultType.Success, msg);
 						}
-					}
-					else if (isUHF || str.Contains("NG") || str.Contains("0"))
-					{
-						if (isUHF)
+						else if (result == CommResultType.FailAck)
 						{
-							UHFMsg = str;
+							ShowResult(CommResultType.FailAck, errMsg);
 						}
-						SetCommResult(CommResultType.FailAck, preview);
-						ShowResult(CommResultType.FailAck, errMsg);
-					}
-					else
-					{
-						SetCommResult(CommResultType.UnknownAck, preview);
 					}
 					isReceiveData = true;
 					isSettingOK = true;
