@@ -1725,6 +1725,7 @@ namespace PirnterUtility
 
                             }
                         }
+                        Tool.USBConnect.isOldModule = false;
                         countTimer = 7;
                         timeoutSetting = 7;
                     }

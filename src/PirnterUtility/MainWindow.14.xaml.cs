@@ -2112,6 +2112,7 @@ namespace PirnterUtility
                                 break;
                             }
                         }
+                        PirnterUtility.Tool.SocketConnect.isOldModule = false;
                         // 改回測試的countTimer = 7;
                         countTimer = 7;
                         timeoutSetting = 7;

@@ -618,7 +618,7 @@ namespace PirnterUtility
         {
             if (!Dispatcher.CheckAccess())
             {
-                Dispatcher.Invoke(new Action(() => RecordActionResult(resultType, message)));
+                Dispatcher.BeginInvoke(new Action(() => RecordActionResult(resultType, message)));
                 return;
             }
 

@@ -1838,6 +1838,7 @@ namespace PirnterUtility
                                 break;
                             }
                         }
+                        PirnterUtility.Tool.RS232Connect.isOldModule = false;
                         countTimer = 7;
                         timeoutSetting = 7;
                     }

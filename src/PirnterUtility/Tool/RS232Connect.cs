@@ -82,6 +82,7 @@ internal class RS232Connect
 		/// <summary>
 		/// Puts the setting readers into a mode where the reply only updates this flag and shows
 		/// nothing: a reply with NG or 0 (and neither OK with a message nor 1) turns it false.
+		/// Only the module test's "Test" branch sets it, and clears it when done.
 		/// </summary>
 		public static bool isOldModule = false;
 		/// <summary>

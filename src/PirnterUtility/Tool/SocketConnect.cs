@@ -4,7 +4,8 @@
  * picks a branch from a command-type string, may drain stale input, sends the bytes and, for types
  * that expect a reply, starts a background thread running one of ReceiveClass's readers. Each
  * reader parses its reply, stores the bytes and a classified result in the shared static fields,
- * and finally sets isReceiveData (and isSettingOK for setting replies). Any transport failure sets
+ * and finally sets isReceiveData (and isSettingOK for setting replies; ReceiveSettingResultUHF
+ * signals a completed reply through isSettingOK alone). Any transport failure sets
  * connectStatus to 2 and tears down socket and thread through disconnect.
  */
 using PirnterUtility.Tool;
@@ -97,7 +98,7 @@ internal class SocketConnect
 		/// <summary>
 		/// Puts both setting readers into a mode where the reply only updates this flag and shows
 		/// nothing: a reply with OK (when msg is non-null) or 1 keeps it true, and one with NG or 0
-		/// turns it false.
+		/// turns it false. Only the module test's "Test" branch sets it, and clears it when done.
 		/// </summary>
 		public static bool isOldModule = false;
 		/// <summary>
@@ -1043,8 +1044,8 @@ internal class SocketConnect
 					{
 						SetCommResult(CommResultType.UnknownAck, LastRawResponse);
 					}
-					isReceiveData = true;
-                    // A completed reply restores the connected status.
+                    // A completed reply restores the connected status and is signalled through
+                    // isSettingOK alone, so the callers fill their result boxes before they leave.
                     connectStatus = 1;
                     isSettingOK = true;
                 }

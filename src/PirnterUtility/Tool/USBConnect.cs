@@ -104,6 +104,7 @@ internal static class USBConnect
 		/// <summary>
 		/// Set by MainWindow for a "Default" command addressed to the USB channel (",U,"): the
 		/// printer answers it, and the answer is read right after the write, so it is not taken
+		/// Only the module test's "Test" branch sets it, and clears it when done.
 		/// as the reply to the next command.
 		/// </summary>
 		public static bool isCMDPass = false;
