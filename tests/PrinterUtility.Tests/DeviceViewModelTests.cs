@@ -8,27 +8,35 @@ namespace PrinterUtility.Tests
 {
     public class DeviceViewModelTests
     {
-        // As MainWindow.15 does on a device change: the ports found are added, the list shows those
-        // of the chosen kind, and on the next change the old ports are removed before a new search.
+        // As MainWindow.15 does: each radio change clears its own list without removePort and
+        // rescans, so the same printer is added again; an unplug removes that list's devices.
         [Fact]
-        public void DeviceListShowsChosenKindAndDropsRemovedPorts()
+        public void RescansListEachPortOnceAndUnplugDropsIt()
         {
             var viewmodel = new DeviceViewModel();
-            var usb = new Device { DeviceType = "usb", USBPortName = "USB001" };
-            var com = new Device { DeviceType = "rs232", RS232PortName = "COM3" };
-            viewmodel.addDevice(usb);
-            viewmodel.addDevice(com);
+            List<Device> deviceList = null;
+            System.Action scanUsb = () =>
+            {
+                deviceList = new List<Device> { new Device { DeviceType = "usb", USBPortName = "USB001" } };
+                deviceList.ForEach(viewmodel.addDevice);
+            };
+            scanUsb();
+            foreach (string port in new[] { "COM1", "COM3", "COM1", "COM3" })
+            {
+                viewmodel.addDevice(new Device { DeviceType = "rs232", RS232PortName = port });
+            }
+            scanUsb();
 
+            viewmodel.getDeviceObserve("rs232");
+            Assert.Equal(new[] { "COM1", "COM3" }, viewmodel.Device.Select(d => d.ToString()).ToArray());
             viewmodel.getDeviceObserve("usb");
-            Assert.Equal(new[] { usb }, viewmodel.Device.ToArray());
-            viewmodel.getDeviceObserve("rs232");
-            Assert.Equal(new[] { com }, viewmodel.Device.ToArray());
+            Assert.Equal(deviceList, viewmodel.Device.ToArray());
 
-            viewmodel.removePort(new List<Device> { com });
-            viewmodel.getDeviceObserve("rs232");
+            viewmodel.removePort(deviceList);
+            viewmodel.getDeviceObserve("usb");
             Assert.Empty(viewmodel.Device);
-            viewmodel.getDeviceObserve("usb");
-            Assert.Equal(new[] { usb }, viewmodel.Device.ToArray());
+            viewmodel.getDeviceObserve("rs232");
+            Assert.Equal(2, viewmodel.Device.Count);
         }
     }
 }

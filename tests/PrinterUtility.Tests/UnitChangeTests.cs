@@ -47,7 +47,8 @@ namespace PrinterUtility.Tests
             Assert.Equal(0.985, double.Parse(UnitChange.OtherstoInch(200, "dot"))); // 0.98522 in
         }
 
-        // Before the printer's DPI is known (0) the page can still switch between mm, cm and inch.
+        // Before the printer's DPI is known (0) the page can still switch between mm, cm and inch,
+        // and between dots and a unit the number is kept, as the window's ChkDPIandChange... do.
         [Fact]
         public void UserUnitsConvertBeforeTheDpiIsKnown()
         {
@@ -56,6 +57,13 @@ namespace PrinterUtility.Tests
             Assert.Equal(2.5, double.Parse(UnitChange.OtherstoCm(25, "mm")));
             Assert.Equal(1.0, double.Parse(UnitChange.OtherstoInch(25.4, "mm")));
             Assert.Equal(50.8, double.Parse(UnitChange.OtherstoMin(2, "inch")));
+
+            Assert.Equal("13", UnitChange.OtherstoPixel(12.5, "mm"));
+            Assert.Equal("2", UnitChange.OtherstoPixel(1.5, "inch"));
+            Assert.Equal(120.0, double.Parse(UnitChange.OtherstoMin(120, "dot")));
+            Assert.Equal(120.0, double.Parse(UnitChange.OtherstoCm(120, "dot")));
+            Assert.Equal(120.0, UnitChange.PixeltoMillim(120), 9);
+            Assert.Equal(13, UnitChange.MillimtoPixel(12.5));
         }
     }
 }
