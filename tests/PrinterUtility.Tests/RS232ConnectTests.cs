@@ -29,6 +29,7 @@ namespace PrinterUtility.Tests
             socat = Process.Start(new ProcessStartInfo("socat", string.Format("pty,raw,echo=0,link={0}a pty,raw,echo=0,link={0}b", link)) { UseShellExecute = false });
             Assert.True(SpinWait.SpinUntil(() => File.Exists(link + "a") && File.Exists(link + "b"), 5000));
             RS232Connect.ComPort = OpenPty(link + "a");
+            RS232Connect.ReadTimeout = 300;
             printer = OpenPty(link + "b");
         }
 
@@ -129,6 +130,37 @@ namespace PrinterUtility.Tests
             Reply("NG\r\n");
             SpinWait.SpinUntil(() => RS232Connect.isSettingOK, 3000);
             Assert.False(RS232Connect.isOldModule);
+        }
+
+        // An answer left unread from an earlier command is not taken as the write's reply (a UHF
+        // write whose success shows no message, as no window runs here).
+        [Fact]
+        public void AStaleAnswerIsDiscardedBeforeASettingWrite()
+        {
+            Reply("NG\r\n");
+            Assert.True(SpinWait.SpinUntil(() => RS232Connect.ComPort.BytesToRead > 0, 3000));
+            RS232Connect.IsSetPCOK = true;
+            RS232Connect.SerialPortSendCMD("SetUHF", Bytes("&SET,GEN2,R,EPC\r\n"), null, "ok", "fail", false);
+            ReadCommand();
+            Reply("OK\r\n");
+            Assert.True(SpinWait.SpinUntil(() => RS232Connect.isSettingOK, 3000));
+            RS232Connect.IsSetPCOK = false;
+            Assert.Equal(CommResultType.Success, RS232Connect.LastResultType);
+            Assert.Equal("OK\r\n", RS232Connect.UHFMsg);
+        }
+
+        // A file of 2 KB takes over 2 s at 9600 baud; the printer answers after 1 s, well past a
+        // read's own timeout, and is still heard.
+        [Fact]
+        public void AnUploadWaitsAlsoForTheTimeItsDataTakesOnTheLine()
+        {
+            RS232Connect.SerialPortSendCMD("ReceiveString", Bytes(new string('x', 2000) + "\r\n"), null, null, null, false);
+            ReadCommand();
+            Thread.Sleep(1000);
+            Reply("OK\r\n");
+            WaitLikeCaller();
+            Assert.False(RS232Connect.isTimeout);
+            Assert.Equal("OK\r\n", Encoding.Default.GetString(RS232Connect.mRecevieData));
         }
 
         [Fact]

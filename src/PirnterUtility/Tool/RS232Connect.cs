@@ -90,6 +90,11 @@ internal class RS232Connect
 		/// no branch classified the reply.
 		/// </summary>
 		public static CommResultType LastResultType = CommResultType.None;
+		/// <summary>
+		/// Milliseconds each read waits for its next byte; Send adds the time its data takes on the
+		/// line, since the reply comes only after the printer has received it all.
+		/// </summary>
+		internal static int ReadTimeout = 5000;
 		private const string ChannelName = "RS232";
 		#endregion
 		#region 連線
@@ -136,8 +141,7 @@ internal class RS232Connect
 				IDictionary settings = Application.Current.Properties;
 				ComPort = new SerialPort(portName, (int)settings["BaudRateSetting"], (Parity)settings["ParitySetting"], (int)settings["DataBitsSetting"], (StopBits)settings["StopBitsSetting"]);
 				ComPort.Handshake = (Handshake)settings["FlowContorlSetting"];
-				// Each read waits at most 5 seconds for its next byte.
-				ComPort.ReadTimeout = 5000;
+				ComPort.ReadTimeout = ReadTimeout;
 				ComPort.Open();
 				return false;
 			}
@@ -176,6 +180,9 @@ internal class RS232Connect
 				}
 				if (reader != null)
 				{
+					// A start bit, the data bits, a parity bit and at most two stop bits a byte.
+					int bitsPerByte = 1 + ComPort.DataBits + (ComPort.Parity == Parity.None ? 0 : 1) + 2;
+					ComPort.ReadTimeout = ReadTimeout + (int)((long)data.Length * bitsPerByte * 1000 / ComPort.BaudRate);
 					ThreadClient = new Thread(reader);
 					ThreadClient.IsBackground = true;
 					ThreadClient.Start();
@@ -245,7 +252,7 @@ internal class RS232Connect
 					// Setting commands pass the popup texts to the reader.
 					receiveFunc.msg = msg;
 					receiveFunc.errMsg = errMsg;
-					Send(data, cmdType == "Set" ? new ThreadStart(receiveFunc.ReceiveSettingResult) : receiveFunc.ReceiveSettingResultUHF, false);
+					Send(data, cmdType == "Set" ? new ThreadStart(receiveFunc.ReceiveSettingResult) : receiveFunc.ReceiveSettingResultUHF, true);
 				}
 			}
 			else

@@ -45,6 +45,11 @@ internal static class USBConnect
 		/// </summary>
 		private static readonly ManualResetEvent StopReceiveEvent = new ManualResetEvent(false);
 		/// <summary>
+		/// Counts the exchanges USBSendCMD has begun, so a stopped reader knows whether its
+		/// exchange is still the latest.
+		/// </summary>
+		private static volatile int exchangeNumber = 0;
+		/// <summary>
 		/// Cleared at the start of every USBSendCMD; set when a reader finishes or when writing
 		/// fails.
 		/// </summary>
@@ -99,12 +104,12 @@ internal static class USBConnect
 		/// <summary>
 		/// Puts the setting readers into a mode where the reply only updates this flag and shows
 		/// nothing: a reply with NG or 0 (and neither OK with a message nor 1) turns it false.
+		/// Only the module test's "Test" branch sets it, and clears it when done.
 		/// </summary>
 		public static bool isOldModule = false;
 		/// <summary>
 		/// Set by MainWindow for a "Default" command addressed to the USB channel (",U,"): the
 		/// printer answers it, and the answer is read right after the write, so it is not taken
-		/// Only the module test's "Test" branch sets it, and clears it when done.
 		/// as the reply to the next command.
 		/// </summary>
 		public static bool isCMDPass = false;
@@ -246,7 +251,8 @@ internal static class USBConnect
 		/// <summary>
 		/// Returns the bytes of one read (one transfer from the printer). Throws TimeoutException
 		/// when nothing arrives within timeoutMs, and OperationCanceledException when
-		/// StopBackgroundReceive asks the reader to stop. A read that returns no bytes is retried.
+		/// StopBackgroundReceive asks the reader to stop. A read that returns no bytes is retried
+		/// until timeoutMs has passed.
 		/// </summary>
 		private static byte[] ReadChunk(int timeoutMs)
 		{
@@ -285,7 +291,7 @@ internal static class USBConnect
 				{
 					throw new OperationCanceledException();
 				}
-				if (signalled == WaitHandle.WaitTimeout)
+				if (signalled == WaitHandle.WaitTimeout || sw.ElapsedMilliseconds >= timeoutMs)
 				{
 					throw new TimeoutException("USB receive timed out");
 				}
@@ -358,6 +364,7 @@ internal static class USBConnect
 		/// </summary>
 		public static bool USBSendCMD(string cmdType, byte[] data, string dataCmd = null, string msg = null, string errMsg = null, bool isSetWifi = false)
 		{
+			exchangeNumber++;
 			StopBackgroundReceive();
 			isReceiveData = false;
 			mRecevieData = null;
@@ -406,7 +413,7 @@ internal static class USBConnect
 			}
 			try
 			{
-				if (cmdType == "Size" || cmdType.StartsWith("ReceiveString") || cmdType.StartsWith("HF") || cmdType == "APTest")
+				if (cmdType == "Size" || cmdType.StartsWith("ReceiveString") || cmdType.StartsWith("HF") || cmdType == "APTest" || cmdType == "Set" || cmdType == "SetUHF")
 				{
 					FlushUsbBuffer();
 				}
@@ -467,11 +474,12 @@ internal static class USBConnect
 		}
 
 		/// <summary>
-		/// Wraps a reader for the receive thread: a stop request ends it quietly, any other
-		/// failure goes to Fail.
+		/// Wraps a reader for the receive thread: a stop request ends the exchange as
+		/// TransportError unless a newer exchange has begun, any other failure goes to Fail.
 		/// </summary>
 		private static ThreadStart Reader(ThreadStart read)
 		{
+			int exchange = exchangeNumber;
 			return delegate
 			{
 				try
@@ -480,6 +488,12 @@ internal static class USBConnect
 				}
 				catch (OperationCanceledException)
 				{
+					if (exchange == exchangeNumber)
+					{
+						SetCommResult(CommResultType.TransportError, "USB receive stopped");
+						isReceiveData = true;
+						isSettingOK = true;
+					}
 				}
 				catch (Exception ex)
 				{
@@ -740,8 +754,8 @@ internal static class USBConnect
 
 		#region 斷線
 		/// <summary>
-		/// Stops the receive thread of the latest exchange: a read in progress is cancelled and the
-		/// reader returns without touching the result fields.
+		/// Stops the receive thread of the latest exchange: a read in progress is cancelled and,
+		/// unless a newer exchange has begun, the exchange ends as TransportError.
 		/// </summary>
 		public static void StopBackgroundReceive()
 		{
