@@ -1780,6 +1780,10 @@ namespace PirnterUtility
                                 }
                                 else if (dataType.Equals("ReceiveStrMS"))
                                 {
+                                    if (Encoding.Default.GetString(Tool.USBConnect.mRecevieData).Contains("OK"))
+                                        enableMStorageResult(true);
+                                    else
+                                        enableMStorageResult(false);
                                 }
                                 else if (dataType.Equals("ReceiveStrFormat"))
                                 {

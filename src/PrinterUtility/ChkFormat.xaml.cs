@@ -1,6 +1,7 @@
 /*
  * Asks the user to confirm formatting and stores the answer in the static MainWindow.isFormat
- * flag: true for OK, false for Cancel. Closing from the title bar leaves the flag unchanged.
+ * flag: true for OK, false for Cancel. The flag is cleared when the prompt opens, so closing
+ * from the title bar counts as Cancel.
  */
 using PirnterUtility;
 using System.Windows;
@@ -12,6 +13,7 @@ namespace PrinterUtility
     {
         public ChkFormat()
         {
+            MainWindow.isFormat = false;
             InitializeComponent();
         }
 

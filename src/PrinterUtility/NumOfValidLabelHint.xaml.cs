@@ -10,6 +10,7 @@ namespace PrinterUtility
         public static bool Result;
         public NumOfValidLabelHint()
         {
+            Result = false;
             InitializeComponent();
         }
 

@@ -11,6 +11,7 @@ namespace PrinterUtility
 
         public NumOfVoidLabelHint()
         {
+            Result = false;
             InitializeComponent();
         }
 
