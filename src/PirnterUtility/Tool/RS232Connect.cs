@@ -300,11 +300,6 @@ internal class RS232Connect
 				return count;
 			}
 
-			private static bool EndsWithCrlf(byte[] buffer)
-			{
-				return buffer.Length >= 2 && buffer[buffer.Length - 2] == ConstCommand.Const_Command.CR && buffer[buffer.Length - 1] == ConstCommand.Const_Command.LF;
-			}
-
 			/// <summary>
 			/// Reads one line of at most 64 bytes. A line USBConnect.ParseSizeReply rejects is kept
 			/// as the reply, after ErrorMsg is set; otherwise it stores the length and sends dataCmd
@@ -375,7 +370,7 @@ internal class RS232Connect
 				try
 				{
 					byte[] reply = buffer.Take(ReceiveUntilCrlf(buffer)).ToArray();
-					SetCommResult(EndsWithCrlf(reply) ? CommResultType.Success : CommResultType.UnknownAck, Log_Tool.PreviewBytes(reply));
+					SetCommResult(USBConnect.EndsWithCrlf(reply) ? CommResultType.Success : CommResultType.UnknownAck, Log_Tool.PreviewBytes(reply));
 					mRecevieData = reply;
 					isReceiveData = true;
 				}

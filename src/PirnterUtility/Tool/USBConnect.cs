@@ -322,7 +322,7 @@ internal static class USBConnect
 			return received.Take(maxLength).ToArray();
 		}
 
-		private static bool EndsWithCrlf(byte[] buffer)
+		internal static bool EndsWithCrlf(byte[] buffer)
 		{
 			return buffer.Length >= 2 && buffer[buffer.Length - 2] == ConstCommand.Const_Command.CR && buffer[buffer.Length - 1] == ConstCommand.Const_Command.LF;
 		}
