@@ -1,5 +1,6 @@
 // Stand-in for Link.WPF.Toolkit.IPAddrBox (the real toolkit is served by no package registry):
-// a text box for an IPv4 address that takes digits and dots only, at most four parts of 0-255.
+// a text box for an IPv4 address that takes digits and dots only, at most four parts of 0-255,
+// whether typed or pasted.
 // Text set by code keeps its first four parts; when focus leaves, a missing or empty part is 0.
 using System.Text.RegularExpressions;
 using System.Windows;
@@ -20,6 +21,7 @@ namespace Link.WPF.Toolkit
         public IPAddrBox()
         {
             MaxLength = 15;
+            DataObject.AddPastingHandler(this, OnPasting);
         }
 
         private static object CoerceAddress(DependencyObject box, object value)
@@ -43,9 +45,19 @@ namespace Link.WPF.Toolkit
 
         protected override void OnPreviewTextInput(TextCompositionEventArgs e)
         {
-            string text = Text.Remove(SelectionStart, SelectionLength).Insert(SelectionStart, e.Text);
-            e.Handled = !IsPartialAddress(text);
+            e.Handled = !KeepsPartialAddress(e.Text);
             base.OnPreviewTextInput(e);
+        }
+
+        private void OnPasting(object sender, DataObjectPastingEventArgs e)
+        {
+            if (!KeepsPartialAddress(e.DataObject.GetData(DataFormats.UnicodeText) as string ?? ""))
+                e.CancelCommand();
+        }
+
+        private bool KeepsPartialAddress(string input)
+        {
+            return IsPartialAddress(Text.Remove(SelectionStart, SelectionLength).Insert(SelectionStart, input));
         }
 
         private static bool IsPartialAddress(string text)

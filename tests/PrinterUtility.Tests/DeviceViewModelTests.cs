@@ -9,7 +9,8 @@ namespace PrinterUtility.Tests
     public class DeviceViewModelTests
     {
         // As MainWindow.15 does: each radio change clears its own list without removePort and
-        // rescans, so the same printer is added again; an unplug removes that list's devices.
+        // rescans, so the same printer is added again and, as the one just found, the callers
+        // select it as the last entry; an unplug removes that list's devices.
         [Fact]
         public void RescansListEachPortOnceAndUnplugDropsIt()
         {
@@ -21,14 +22,14 @@ namespace PrinterUtility.Tests
                 deviceList.ForEach(viewmodel.addDevice);
             };
             scanUsb();
-            foreach (string port in new[] { "COM1", "COM3", "COM1", "COM3" })
+            foreach (string port in new[] { "COM1", "COM3", "COM3", "COM1" })
             {
                 viewmodel.addDevice(new Device { DeviceType = "rs232", RS232PortName = port });
             }
             scanUsb();
 
             viewmodel.getDeviceObserve("rs232");
-            Assert.Equal(new[] { "COM1", "COM3" }, viewmodel.Device.Select(d => d.ToString()).ToArray());
+            Assert.Equal(new[] { "COM3", "COM1" }, viewmodel.Device.Select(d => d.ToString()).ToArray());
             viewmodel.getDeviceObserve("usb");
             Assert.Equal(deviceList, viewmodel.Device.ToArray());
 

@@ -40,7 +40,7 @@ internal static class USBConnect
 		/// </summary>
 		private static Thread ThreadClient = null;
 		/// <summary>
-		/// Set by StopBackgroundReceive; a reader waiting on the device gives up quietly when it
+		/// Set by StopBackgroundReceive; a reader waiting on the device gives up (see Reader) when it
 		/// sees it.
 		/// </summary>
 		private static readonly ManualResetEvent StopReceiveEvent = new ManualResetEvent(false);
@@ -653,14 +653,15 @@ internal static class USBConnect
 
 		/// <summary>
 		/// Waits a fixed time for the printer's access-point scan, then takes a single read and
-		/// stores it in a 64-byte buffer, zero where nothing arrived.
+		/// stores it in a 64-byte buffer, zero where nothing arrived. A stop during the wait ends
+		/// it as a stopped ReadChunk does.
 		/// </summary>
 		private static void ReceiveAPSearchData()
 		{
 			//20191119 掃描需要11秒
 			if (StopReceiveEvent.WaitOne(11500))
 			{
-				return;
+				throw new OperationCanceledException();
 			}
 			byte[] buffer = new byte[64];
 			byte[] chunk = ReadChunk(ReplyTimeout);

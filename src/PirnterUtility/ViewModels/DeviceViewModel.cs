@@ -16,20 +16,14 @@ namespace PirnterUtility.ViewModels
         public ObservableCollection<Device> Device { get; } = new ObservableCollection<Device>();
 
         /// <summary>
-        /// A device already held under the same DeviceType and ToString is replaced, so a rescan
-        /// lists each printer once and removePort with the new list drops it.
+        /// A device already held under the same DeviceType and ToString is removed and the new one
+        /// added last, so a rescan lists each printer once, the callers' last entry is the device
+        /// just found, and removePort with the new list drops it.
         /// </summary>
         public void addDevice(Device device)
         {
-            int index = allDevices.FindIndex(d => d.DeviceType == device.DeviceType && d.ToString() == device.ToString());
-            if (index >= 0)
-            {
-                allDevices[index] = device;
-            }
-            else
-            {
-                allDevices.Add(device);
-            }
+            allDevices.RemoveAll(d => d.DeviceType == device.DeviceType && d.ToString() == device.ToString());
+            allDevices.Add(device);
         }
 
         public void removePort(List<Device> devices)
