@@ -415,8 +415,8 @@ internal class RS232Connect
 
 			/// <summary>
 			/// Reads one reply line of at most 7 bytes and classifies it as
-			/// USBConnect.ClassifySettingReply does. A SetUHF reply is kept in UHFMsg. Either way it ends by setting isReceiveData and
-			/// isSettingOK.
+			/// USBConnect.ClassifySettingReply does. A SetUHF reply is kept in UHFMsg. Either way it
+			/// ends by setting isReceiveData and isSettingOK.
 			/// </summary>
 			private void ReceiveSetting(bool isUHF)
 			{
