@@ -199,11 +199,12 @@ namespace PirnterUtility.Tool
         //function to convert string seperated with "." to bytes
         public static byte[] StringToHexToByteArray(string datastring)
         {
-            string data = String.Join("", datastring.Split(new char[] { '.' }).Select(x => int.Parse(x).ToString("X2")));
-            string afterConvert = data.Replace(" ", "");
             byte[] dataBytes = null;
             try
             {
+                // A part that is empty, not a number or over 255 ends in the catch.
+                string data = String.Join("", datastring.Split(new char[] { '.' }).Select(x => byte.Parse(x).ToString("X2")));
+                string afterConvert = data.Replace(" ", "");
                 dataBytes = Enumerable.Range(0, afterConvert.Length)
                        .Where(x => x % 2 == 0)
                        .Select(x => Convert.ToByte(afterConvert.Substring(x, 2), 16))
@@ -211,8 +212,8 @@ namespace PirnterUtility.Tool
             }
             catch (Exception)
             {
-                // If a hex pair fails to convert, the HexStringError resource text is shown and
-                // the method returns null.
+                // If a part or a hex pair fails to convert, the HexStringError resource text is
+                // shown and the method returns null.
                 MessageBox.Show(Application.Current.FindResource("HexStringError") as string);
             }
 

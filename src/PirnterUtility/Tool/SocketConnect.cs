@@ -197,8 +197,8 @@ internal class SocketConnect
             }
         }
         /// <summary>
-        /// Completion callback for BeginConnect. It only signals TimeoutObject and never calls
-        /// EndConnect.
+        /// Completion callback for BeginConnect. It only signals TimeoutObject; connectToPrinter
+        /// calls EndConnect.
         /// </summary>
         private static void CallBackMethod(IAsyncResult asyncresult)
         {
@@ -211,9 +211,9 @@ internal class SocketConnect
         /// <returns></returns>
         public static int connectToPrinter(string IP, int port)
         {
-            // Returns 1 when the connect attempt completes within 3 seconds, 2 on timeout (after
-            // tearing down through disconnect), and 0 when address resolution or socket creation
-            // throws.
+            // Returns 1 when the connection is made within 3 seconds, 2 on timeout (after tearing
+            // down through disconnect), and 0 when address resolution or socket creation throws or
+            // the printer refuses or cannot be reached.
             TimeoutObject.Reset();
             int result = 0;
             try
@@ -235,8 +235,11 @@ internal class SocketConnect
                 SocketClient = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
                 // The second argument to WaitOne is the exitContext flag. The wait is capped at
                 // 3000 ms.
-                if (SocketClient.BeginConnect(ipe, new AsyncCallback(CallBackMethod), SocketClient).AsyncWaitHandle.WaitOne(3000, true))
+                IAsyncResult connecting = SocketClient.BeginConnect(ipe, new AsyncCallback(CallBackMethod), SocketClient);
+                if (connecting.AsyncWaitHandle.WaitOne(3000, true))
                 {
+                    // Throws when the attempt ended without a connection.
+                    SocketClient.EndConnect(connecting);
                     //連線成功
                     result = 1;
                 }
@@ -253,14 +256,15 @@ internal class SocketConnect
             {
                 Console.WriteLine(ex.ToString());
                 result = 0;
+                disconnect();
             }
             return result;
         }
         //20190329 Add
         public static int SocketConnectStatus(string IP, int port)
         { 
-            // connectStatus is 1 after a completed connect, 2 after a timeout or transport error,
-            // and 0 initially, after disconnect, or when connectToPrinter threw. A connect is
+            // connectStatus is 1 after a connection is made, 2 after a timeout or transport error,
+            // and 0 initially, after disconnect, or when the connect failed. A connect is
             // attempted only when the status is not 1, so a status of 1 is returned without
             // touching the socket.
             if(connectStatus != 1)
@@ -294,22 +298,22 @@ internal class SocketConnect
             if (TimeoutObject.WaitOne(3000, false) && connectStatus == 1)
             {
                 // Two-phase read: ReceiveSize reads an "FB:<n>" size line and then itself issues
-                // the "Data" command that reads the payload. The reader thread starts before the
-                // flush and the send.
+                // the "Data" command that reads the payload. The reader thread starts after the
+                // flush, so a stale reply is discarded rather than read.
                 if (cmdType == "Size")
                 {
                     // The text of the follow-up data command is kept on the shared reader for
                     // ReceiveSize to send later.
                     receiveFunc.dataCmd = dataCmd;
-                    ThreadClient = new Thread(new ThreadStart(receiveFunc.ReceiveSize));
-                    ThreadClient.IsBackground = true;
-                    ThreadClient.Start();
                     try
                     {
                         if (ShouldFlushBeforeReceive(cmdType))
                         {
                             FlushSocketBuffer();
                         }
+                        ThreadClient = new Thread(new ThreadStart(receiveFunc.ReceiveSize));
+                        ThreadClient.IsBackground = true;
+                        ThreadClient.Start();
                         Trace("SEND", CommResultType.None, Log_Tool.PreviewBytes(data));
                         SocketClient.Send(data);
                     }
@@ -342,15 +346,15 @@ internal class SocketConnect
                 }
                 else if (cmdType == "ReceiveString" && dataCmd == null)
                 {//20190919 清除Fread 反正不會用到
-                    ThreadClient = new Thread(new ThreadStart(receiveFunc.ReceiveString));
-                    ThreadClient.IsBackground = true;
-                    ThreadClient.Start();
                     try
                     {
                         if (ShouldFlushBeforeReceive(cmdType))
                         {
                             FlushSocketBuffer();
                         }
+                        ThreadClient = new Thread(new ThreadStart(receiveFunc.ReceiveString));
+                        ThreadClient.IsBackground = true;
+                        ThreadClient.Start();
                         Trace("SEND", CommResultType.None, Log_Tool.PreviewBytes(data));
                         SocketClient.Send(data);
                     }
@@ -362,15 +366,15 @@ internal class SocketConnect
                 }
                 else if (cmdType == "APTest" && dataCmd == null)
                 {//20190919 清除Fread 反正不會用到
-                    ThreadClient = new Thread(new ThreadStart(receiveFunc.ReceiveAPSearchData));
-                    ThreadClient.IsBackground = true;
-                    ThreadClient.Start();
                     try
                     {
                         if (ShouldFlushBeforeReceive(cmdType))
                         {
                             FlushSocketBuffer();
                         }
+                        ThreadClient = new Thread(new ThreadStart(receiveFunc.ReceiveAPSearchData));
+                        ThreadClient.IsBackground = true;
+                        ThreadClient.Start();
                         Trace("SEND", CommResultType.None, Log_Tool.PreviewBytes(data));
                         SocketClient.Send(data);
                     }
