@@ -375,7 +375,7 @@ namespace PirnterUtility
             lvUsers1.ItemsSource = null;// 先清空listView
 
             string sss = null;
-            for (int d = addFBLen; d < buffer.Length + addFBLen; d++)
+            for (int d = addFBLen; d < buffer.Length; d++)
             {
                 sss += Convert.ToChar(buffer[d]).ToString();
             }
@@ -387,7 +387,7 @@ namespace PirnterUtility
             }
 
             sss = null;
-            for (int m = addFBLen; m < buffer.Length + addFBLen; m++)
+            for (int m = addFBLen; m < buffer.Length; m++)
             {
                 if (sss == "FB:")
                 {

@@ -415,7 +415,7 @@ namespace PirnterUtility
                                 {
                                     linked = false;
                                 }
-                                portDescription = (string)deviceParameters.GetValue("Port Description");
+                                portDescription = (string)deviceParameters.GetValue("Port Description") ?? "";
                                 if (portDescription.Contains("CALNETIA"))
                                 {
                                     portDescription = portDescription.Insert(8, " ");

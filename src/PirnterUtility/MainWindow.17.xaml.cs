@@ -93,6 +93,8 @@ namespace PirnterUtility {
 					}
 				}
 			} catch (Exception) {
+			} finally {
+				pingSender.Dispose();
 			}
 		}
 

@@ -374,7 +374,7 @@ namespace PirnterUtility
                         if (WifiModeCome.SelectedIndex == 1 && ((System.Windows.Controls.TextBox)child).Name == "APNameTxt")//Infrastructure mode
                         {
                             isEmptyFlag = false;
-                            break;
+                            continue;
                         }
                         isEmptyFlag = true;
                         break;
@@ -417,7 +417,9 @@ namespace PirnterUtility
         private void NumberValidationTextBox(object sender, TextCompositionEventArgs e)
         {
             Regex regex = new Regex(@"^-{0,1}\d*(?:\.[0-9]*)?$");
-            if (regex.IsMatch(e.Text))
+            System.Windows.Controls.TextBox box = (System.Windows.Controls.TextBox)sender;
+            // The text as it would be with the typed characters, so a minus after digits is refused.
+            if (regex.IsMatch(box.Text.Remove(box.SelectionStart, box.SelectionLength).Insert(box.SelectionStart, e.Text)))
             {
                 if (e.Text == "." && ((System.Windows.Controls.TextBox)sender).Text.Contains(e.Text))
                 {

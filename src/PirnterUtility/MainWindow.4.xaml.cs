@@ -188,21 +188,21 @@ namespace PirnterUtility
                             }
                             break;
                         case "NetPortNoTxt":
-                            if (int.Parse(txt.Text) > 65535)
+                            if (int.Parse(txt.Text) < 1 || int.Parse(txt.Text) > 65535)
                             {
                                 MessageBox.Show(FindResource("ExceedLimits") as string);
                                 txt.Text = "9100";
                             }
                             break;
                         case "PortNoTxt":
-                            if (int.Parse(txt.Text) > 65535)
+                            if (int.Parse(txt.Text) < 1 || int.Parse(txt.Text) > 65535)
                             {
                                 MessageBox.Show(FindResource("ExceedLimits") as string);
                                 txt.Text = "8899";
                             }
                             break;
                         case "APPortNoTxt":
-                            if (int.Parse(txt.Text) > 65535)
+                            if (int.Parse(txt.Text) < 1 || int.Parse(txt.Text) > 65535)
                             {
                                 MessageBox.Show(FindResource("ExceedLimits") as string);
                                 txt.Text = "8899";

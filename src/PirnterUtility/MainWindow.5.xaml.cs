@@ -623,6 +623,10 @@ namespace PirnterUtility
             {
                 MessageBox.Show(base.FindResource("NotFoundSettingFile") as string);
             }
+            catch (Exception ex) when (ex is SerializationException || ex is InvalidCastException)
+            {
+                MessageBox.Show(base.FindResource("ErrorFormat") as string);
+            }
         }
 
         private sealed class SettingsFileBinder : SerializationBinder

@@ -30,7 +30,7 @@ namespace PirnterUtility
                         if (OldSetWritePwdTxt.Text == "" || NewSetWritePwdTxt.Text == "")
                             isEmpty = true;
 
-                        if (OldSetWritePwdTxt.Text.Length != 8)
+                        if (OldSetWritePwdTxt.Text.Length != 8 || NewSetWritePwdTxt.Text.Length != 8)
                             isMinus1 = true;
                     }
                     if (SetReadPwdCheckbox.IsChecked == true)
@@ -38,7 +38,7 @@ namespace PirnterUtility
                         if (OldSetReadPwdTxt.Text == "" || NewSetReadPwdTxt.Text == "")
                             isEmpty = true;
 
-                        if (OldSetReadPwdTxt.Text.Length != 8)
+                        if (OldSetReadPwdTxt.Text.Length != 8 || NewSetReadPwdTxt.Text.Length != 8)
                             isMinus1 = true;
                     }
                     if (SetStatusPwdCheckbox.IsChecked == true)
@@ -46,7 +46,7 @@ namespace PirnterUtility
                         if (OldSetStatusPwdTxt.Text == "" || NewSetStatusPwdTxt.Text == "")
                             isEmpty = true;
 
-                        if (OldSetStatusPwdTxt.Text.Length != 8)
+                        if (OldSetStatusPwdTxt.Text.Length != 8 || NewSetStatusPwdTxt.Text.Length != 8)
                             isMinus1 = true;
                     }
                     if (SetRemovePwdCheckbox.IsChecked == true)
@@ -54,7 +54,7 @@ namespace PirnterUtility
                         if (OldSetRemovePwdTxt.Text == "" || NewSetRemovePwdTxt.Text == "")
                             isEmpty = true;
 
-                        if (OldSetRemovePwdTxt.Text.Length != 8)
+                        if (OldSetRemovePwdTxt.Text.Length != 8 || NewSetRemovePwdTxt.Text.Length != 8)
                             isMinus1 = true;
                     }
 

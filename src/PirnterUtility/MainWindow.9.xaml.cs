@@ -302,7 +302,7 @@ namespace PirnterUtility
                     //IsStrictIPv4 檢查IP格式
                     if (IsStrictIPv4(textSnmpAlterAddress.Text.ToString().Trim()) == true)
                     {
-                        txtIP = textSnmpAlterAddress.Text.ToString();
+                        txtIP = textSnmpAlterAddress.Text.ToString().Trim();
                         txtPort = textSnmpAlterPort.Text.ToString();
                         isWrite = true;
                     }

@@ -174,33 +174,33 @@ namespace PirnterUtility
                     {
                         printerDpi = 200;
                     }
-                    int scale = printerDpi / GNSYSSRSetting.DPI;
-                    FeedOffsetBox.Text = ChkDPIandChangePixelToUnit(GNSYSSRSetting.FeedOffset * scale);
-                    ShiftXTxt.Text = ChkDPIandChangePixelToUnit(GNSYSSRSetting.ShiftX * scale);
-                    ShiftYTxt.Text = ChkDPIandChangePixelToUnit(GNSYSSRSetting.ShiftY * scale);
+                    double scale = (double)printerDpi / GNSYSSRSetting.DPI;
+                    FeedOffsetBox.Text = ChkDPIandChangePixelToUnit(Convert.ToInt32(GNSYSSRSetting.FeedOffset * scale));
+                    ShiftXTxt.Text = ChkDPIandChangePixelToUnit(Convert.ToInt32(GNSYSSRSetting.ShiftX * scale));
+                    ShiftYTxt.Text = ChkDPIandChangePixelToUnit(Convert.ToInt32(GNSYSSRSetting.ShiftY * scale));
                     SpeedCom.SelectedIndex = GNSYSSRSetting.Speed;
                     DensityCom.SelectedIndex = GNSYSSRSetting.Density;
                     ThermalModeCom.SelectedIndex = GNSYSSRSetting.ThermalMode;
                     LabelTypeCom.SelectedIndex = GNSYSSRSetting.LabelType;
-                    LabelWidthTxt.Text = ChkDPIandChangePixelToUnit(GNSYSSRSetting.LabelWidth * scale);
+                    LabelWidthTxt.Text = ChkDPIandChangePixelToUnit(Convert.ToInt32(GNSYSSRSetting.LabelWidth * scale));
                     if (Regex.IsMatch(GNSYSSRSetting.CalibrateLabelLen.ToString(), "^[0-9]+$") && GNSYSSRSetting.CalibrateLabelLen != 0)
                     {
-                        LabelHeightTxt.Text = ChkDPIandChangePixelToUnit(GNSYSSRSetting.CalibrateLabelLen * scale);
+                        LabelHeightTxt.Text = ChkDPIandChangePixelToUnit(Convert.ToInt32(GNSYSSRSetting.CalibrateLabelLen * scale));
                     }
                     else
                     {
-                        LabelHeightTxt.Text = ChkDPIandChangePixelToUnit(GNSYSSRSetting.LabelHeight * scale);
+                        LabelHeightTxt.Text = ChkDPIandChangePixelToUnit(Convert.ToInt32(GNSYSSRSetting.LabelHeight * scale));
                     }
-                    LayoutHeightTxt.Text = ChkDPIandChangePixelToUnit(GNSYSSRSetting.LabelHeight * scale);
-                    GapDistanceTxt.Text = ChkDPIandChangePixelToUnit(GNSYSSRSetting.GapDistance * scale);
-                    GapOffsetTxt.Text = ChkDPIandChangePixelToUnit(GNSYSSRSetting.GapOffset * scale);
-                    BLineThicknessTxt.Text = ChkDPIandChangePixelToUnit(GNSYSSRSetting.BLineThickness * scale);
-                    BLineFeedLenTxt.Text = ChkDPIandChangePixelToUnit(GNSYSSRSetting.BLineFeedLen * scale);
-                    ContinueOffsetTxt.Text = ChkDPIandChangePixelToUnit(GNSYSSRSetting.ContinueOffset * scale);
+                    LayoutHeightTxt.Text = ChkDPIandChangePixelToUnit(Convert.ToInt32(GNSYSSRSetting.LabelHeight * scale));
+                    GapDistanceTxt.Text = ChkDPIandChangePixelToUnit(Convert.ToInt32(GNSYSSRSetting.GapDistance * scale));
+                    GapOffsetTxt.Text = ChkDPIandChangePixelToUnit(Convert.ToInt32(GNSYSSRSetting.GapOffset * scale));
+                    BLineThicknessTxt.Text = ChkDPIandChangePixelToUnit(Convert.ToInt32(GNSYSSRSetting.BLineThickness * scale));
+                    BLineFeedLenTxt.Text = ChkDPIandChangePixelToUnit(Convert.ToInt32(GNSYSSRSetting.BLineFeedLen * scale));
+                    ContinueOffsetTxt.Text = ChkDPIandChangePixelToUnit(Convert.ToInt32(GNSYSSRSetting.ContinueOffset * scale));
                     DirectionCom.SelectedIndex = GNSYSSRSetting.Direction;
                     MirrorCom.SelectedIndex = GNSYSSRSetting.Mirror;
-                    ReferenceXTxt.Text = ChkDPIandChangePixelToUnit(GNSYSSRSetting.ReferenceX * scale);
-                    ReferenceYTxt.Text = ChkDPIandChangePixelToUnit(GNSYSSRSetting.ReferenceY * scale);
+                    ReferenceXTxt.Text = ChkDPIandChangePixelToUnit(Convert.ToInt32(GNSYSSRSetting.ReferenceX * scale));
+                    ReferenceYTxt.Text = ChkDPIandChangePixelToUnit(Convert.ToInt32(GNSYSSRSetting.ReferenceY * scale));
                     DrawReverseCom.SelectedIndex = GNSYSSRSetting.DrawReverse;
                     if (GNSYSSRSetting.PostPrintAction == 5)
                     {
@@ -219,7 +219,7 @@ namespace PirnterUtility
                     CoverCloseAutoFeedCom.SelectedIndex = GNSYSSRSetting.CoverClose;
                     ReverseSensorCom.SelectedIndex = GNSYSSRSetting.ReverseSensor;
                     RemoveBlankCom.SelectedIndex = GNSYSSRSetting.RemoveBlank;
-                    ReserveBlankLenTxt.Text = ChkDPIandChangePixelToUnit(GNSYSSRSetting.ReserveBlankLen * scale);
+                    ReserveBlankLenTxt.Text = ChkDPIandChangePixelToUnit(Convert.ToInt32(GNSYSSRSetting.ReserveBlankLen * scale));
                 }
             }
             CharBitCom.SelectedIndex = GNSYSSRSetting.CharBits;
