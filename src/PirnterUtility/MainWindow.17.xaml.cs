@@ -153,7 +153,7 @@ namespace PirnterUtility {
 			string forth2Byte = "";
 			string Byte5 = "";
 			string Byte6 = "";
-			String macAddress = null;
+			String macAddress = "000000000000";
 
 			TimeSpan span = (DateTime.Now - new DateTime(1970, 1, 1));
 			dateString = Convert.ToString((int)span.TotalSeconds, 16);//convert to hex

@@ -412,7 +412,7 @@ namespace PirnterUtility
 			{
 				for (int j = 1; j < len; j++)
 				{
-					window.Resources.MergedDictionaries.RemoveAt(j);
+					window.Resources.MergedDictionaries.RemoveAt(1);
 				}
 			}
 

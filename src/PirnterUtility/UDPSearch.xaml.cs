@@ -308,8 +308,7 @@ namespace PirnterUtility
 
             bool isDataEmpty = chekcEmpty();//____________________檢查設定欄位
 
-            // Closing the search receiver frees port 60001; without it the initialUDPClient call
-            // below could not bind the receive port again.
+            // Closing the search receiver ends a running search and its timer before the set.
             stopReceiveInfoAndTimer();//____________________1.先關閉接收
             // MACTxt is read-only and filled only by clicking a row, so empty text means no
             // printer was chosen. This also keeps selectedItem from being null in
@@ -425,14 +424,16 @@ namespace PirnterUtility
 
         #region UDP event
         /// <summary>
-        /// Makes a new client pair and binds both fixed ports on all interfaces, so the broadcast
-        /// leaves from 50001 and replies must come to 60001. It returns false on any bind error,
-        /// leaving the caller to close both clients.
+        /// Closes the previous receive client, which a set that got no reply leaves bound to 60001,
+        /// then makes a new client pair and binds both fixed ports on all interfaces, so the
+        /// broadcast leaves from 50001 and replies must come to 60001. It returns false on any bind
+        /// error, leaving the caller to close both clients.
         /// </summary>
         private bool initialUDPClient()
         {
             bool isPortOpen = false;
             udpClientSend = new UdpClient();
+            closeReceive();
             udpClientReceive = new UdpClient();
 
             try
@@ -1067,7 +1068,7 @@ namespace PirnterUtility
         /// <summary>
         /// Builds a hidden cmd.exe with redirected input, output and error streams, shared by
         /// GetPidByPort and PidKill. It kills the processes found, waits 500 ms and queries again,
-        /// repeating until a query finds no PID.
+        /// repeating until a query finds no PID, for at most three rounds since a kill can fail.
         /// </summary>
         private void CloseOccupiedPortBtn_Click(object sender, RoutedEventArgs e)
         {
@@ -1089,7 +1090,7 @@ namespace PirnterUtility
                 return;
             }
 
-            while (list_pid.Count != 0)
+            for (int attempt = 1; list_pid.Count != 0 && attempt <= 3; attempt++)
             {
                 PidKill(p, list_pid);
                 Thread.Sleep(500);

@@ -24,7 +24,7 @@ namespace PirnterUtility {
 
         private void NumberValidationTextBox(object sender, TextCompositionEventArgs e) {
             Regex regex = new Regex("^-{0,1}\\d*(?:\\.[0-9]*)?$");
-            if (regex.IsMatch(e.Text) && !(e.Text == "." && ((TextBox)sender).Text.Contains(e.Text))) {
+            if (regex.IsMatch(e.Text) && !(e.Text == "." && ((TextBox)sender).Text.Contains(e.Text)) && !(e.Text.StartsWith("-") && (((TextBox)sender).SelectionStart != 0 || ((TextBox)sender).Text.Contains("-")))) {
                 e.Handled = false;
                 return;
             }
@@ -81,7 +81,10 @@ namespace PirnterUtility {
 
         private void CovertBtn_Click(object sender, RoutedEventArgs e) {
             if (DPICom.SelectedIndex != -1 && BeforeUnitTxt.Text != "") {
-                double value = double.Parse(BeforeUnitTxt.Text);
+                if (!double.TryParse(BeforeUnitTxt.Text, out double value)) {
+                    MessageBox.Show(FindResource("ErrorFormat") as string);
+                    return;
+                }
                 switch (unitType_After) {
                     case "dot":
                         AfterUnitTxt.Text = Tool.UnitChange.OtherstoPixel(value, unitType_Before);

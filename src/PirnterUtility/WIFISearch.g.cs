@@ -71,11 +71,12 @@ namespace PirnterUtility {
 
         public List<MacIpPair> GetAllMacAddressesAndIppairs() {
             List<MacIpPair> pairs = new List<MacIpPair>();
-            Process process = new Process() {
+            using Process process = new Process() {
                 StartInfo = { FileName = "arp", Arguments = "-a", UseShellExecute = false, RedirectStandardOutput = true, CreateNoWindow = true }
             };
             process.Start();
             string output = process.StandardOutput.ReadToEnd();
+            process.WaitForExit();
             Console.WriteLine(output);
             string pattern = "(?<ip>([0-9]{1,3}\\.?){4})\\s*(?<mac>([a-f0-9]{2}-?){6})";
             foreach (Match match in Regex.Matches(output, pattern, RegexOptions.IgnoreCase)) {
@@ -123,7 +124,7 @@ namespace PirnterUtility {
             int count = window.Resources.MergedDictionaries.Count;
             if (count > 0) {
                 for (int i = 1; i < count; i++) {
-                    window.Resources.MergedDictionaries.RemoveAt(i);
+                    window.Resources.MergedDictionaries.RemoveAt(1);
                 }
             }
             window.Resources.MergedDictionaries.Add(dictionary);

@@ -153,23 +153,23 @@ namespace PrinterUtility
             }
             else
             {
-                if (A7_A6_Hex.IndexOf("A", A7_A6_Hex.Length - 1) == 1)
+                if (A7_A6_Hex.IndexOf("B", A7_A6_Hex.Length - 1) == 1)
                 {
-                    A7_A6_Hex = A7_A6_Hex.Remove(A7_A6_Hex.Length - 1, 1) + "9";
+                    A7_A6_Hex = A7_A6_Hex.Remove(A7_A6_Hex.Length - 1, 1) + "A";
                 }
-                else if (A7_A6_Hex.IndexOf("C", A7_A6_Hex.Length - 1) == 1)
+                else if (A7_A6_Hex.IndexOf("D", A7_A6_Hex.Length - 1) == 1)
                 {
-                    A7_A6_Hex = A7_A6_Hex.Remove(A7_A6_Hex.Length - 1, 1) + "B";
+                    A7_A6_Hex = A7_A6_Hex.Remove(A7_A6_Hex.Length - 1, 1) + "C";
                 }
-                else if (A7_A6_Hex.IndexOf("E", A7_A6_Hex.Length - 1) == 1)
+                else if (A7_A6_Hex.IndexOf("F", A7_A6_Hex.Length - 1) == 1)
                 {
-                    A7_A6_Hex = A7_A6_Hex.Remove(A7_A6_Hex.Length - 1, 1) + "D";
+                    A7_A6_Hex = A7_A6_Hex.Remove(A7_A6_Hex.Length - 1, 1) + "E";
                 }
             }
             //------------------------------------------------------------------------------------------------抓取AP端傳來的Mac address丟入AP端
             NetworkInterface[] nics = NetworkInterface.GetAllNetworkInterfaces();
 
-            MacAddress2 = null;
+            MacAddress2 = "000000000000";
             foreach (var adapter in nics)
             {
                 if (adapter.NetworkInterfaceType.Equals(NetworkInterfaceType.Ethernet))
