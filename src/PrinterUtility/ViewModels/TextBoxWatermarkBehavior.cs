@@ -16,6 +16,7 @@ namespace PrinterUtility.ViewModels
                 typeof(TextBoxWatermarkBehavior), new PropertyMetadata(null));
 
         private bool _hasContent = false;
+        private RoutedEventHandler _loaded;
 
         /// <summary>
         /// 文字輸入框沒有任何內部文字時，要顯示的「灰字」
@@ -26,7 +27,10 @@ namespace PrinterUtility.ViewModels
             set
             {
                 SetValue(WatermarkProperty, value);
-                OnAttached();
+                if (AssociatedObject != null)
+                {
+                    OnAttached();
+                }
             }
         }
 
@@ -42,14 +46,17 @@ namespace PrinterUtility.ViewModels
                 {
                     textBox.Foreground = Brushes.Gray;
                     textBox.Text = Watermark;
+                    textBox.GotFocus -= TextBox_GotFocus;
+                    textBox.LostFocus -= TextBox_LostFocus;
                     textBox.GotFocus += TextBox_GotFocus;
                     textBox.LostFocus += TextBox_LostFocus;
                 }
             }
             //判斷文字輸入框啟動時，是否有任何內部文字：
-            textBox.Loaded += (o, e) =>
+            textBox.Loaded -= _loaded;
+            textBox.Loaded += _loaded = (o, e) =>
             {
-                if (!string.IsNullOrEmpty(content))
+                if (!string.IsNullOrEmpty(textBox.Text) && textBox.Text != Watermark)
                 {
                     _hasContent = true;
                 }
@@ -60,6 +67,8 @@ namespace PrinterUtility.ViewModels
                     {
                         textBox.Foreground = Brushes.Gray;
                         textBox.Text = Watermark;
+                        textBox.GotFocus -= TextBox_GotFocus;
+                        textBox.LostFocus -= TextBox_LostFocus;
                         textBox.GotFocus += TextBox_GotFocus;
                         textBox.LostFocus += TextBox_LostFocus;
                     }
@@ -98,7 +107,10 @@ namespace PrinterUtility.ViewModels
 
         protected override void OnDetaching()
         {
-            base.OnDetaching();;
+            base.OnDetaching();
+            AssociatedObject.GotFocus -= TextBox_GotFocus;
+            AssociatedObject.LostFocus -= TextBox_LostFocus;
+            AssociatedObject.Loaded -= _loaded;
         }
     }
 }
