@@ -24,7 +24,9 @@ namespace PirnterUtility {
 
         private void NumberValidationTextBox(object sender, TextCompositionEventArgs e) {
             Regex regex = new Regex("^-{0,1}\\d*(?:\\.[0-9]*)?$");
-            if (regex.IsMatch(e.Text) && !(e.Text == "." && ((TextBox)sender).Text.Contains(e.Text)) && !(e.Text.StartsWith("-") && (((TextBox)sender).SelectionStart != 0 || ((TextBox)sender).Text.Contains("-")))) {
+            TextBox box = (TextBox)sender;
+            // The text as it would be with the typed characters, so a minus after digits is refused.
+            if (regex.IsMatch(box.Text.Remove(box.SelectionStart, box.SelectionLength).Insert(box.SelectionStart, e.Text)) && !(e.Text == "." && ((TextBox)sender).Text.Contains(e.Text))) {
                 e.Handled = false;
                 return;
             }
