@@ -26,7 +26,7 @@ namespace PirnterUtility {
             Regex regex = new Regex("^-{0,1}\\d*(?:\\.[0-9]*)?$");
             TextBox box = (TextBox)sender;
             // The text as it would be with the typed characters, so a minus after digits is refused.
-            if (regex.IsMatch(box.Text.Remove(box.SelectionStart, box.SelectionLength).Insert(box.SelectionStart, e.Text)) && !(e.Text == "." && ((TextBox)sender).Text.Contains(e.Text))) {
+            if (regex.IsMatch(box.Text.Remove(box.SelectionStart, box.SelectionLength).Insert(box.SelectionStart, e.Text)) && !(e.Text == "." && box.Text.Contains(e.Text))) {
                 e.Handled = false;
                 return;
             }
