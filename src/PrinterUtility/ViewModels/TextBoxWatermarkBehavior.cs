@@ -37,7 +37,7 @@ namespace PrinterUtility.ViewModels
         protected override void OnAttached()
         {
             base.OnAttached();
-            var textBox = AssociatedObject as TextBox;
+            var textBox = AssociatedObject;
             string content = textBox.Text;
             if (content.Contains("Please input Hex format.") || content.Contains("请输入Hex格式") || content.Contains("請輸入Hex格式"))
             {
