@@ -548,7 +548,7 @@ namespace PirnterUtility
                     break;
 
                 case "CutNumberTxt":
-                    Config.isCutNmberChanged = true;
+                    Config.isCutNumberChanged = true;
                     break;
 
                 case "ReserveBlankLenTxt":
@@ -598,7 +598,7 @@ namespace PirnterUtility
                     break;
 
                 case "PostPrintActionCom":
-                    Config.isAfterPirntChanged = true;
+                    Config.isAfterPrintChanged = true;
                     break;
 
                 case "OnDemandCom":

@@ -60,9 +60,9 @@ namespace PirnterUtility.Tool
         public static bool isReferenceXChanged = false; // 全局参考点X
         public static bool isReferenceYChanged = false; // 全局参考点Y
         public static bool isDrawReverseChanged = false; //反转打印下框发生改变
-        public static bool isAfterPirntChanged = false; // 打印后动作改变
+        public static bool isAfterPrintChanged = false; // 打印后动作改变
         public static bool isOnDemandChanged = false; // 撕离/点击按键打印是否改变
-        public static bool isCutNmberChanged = false; //切割次数是否改变
+        public static bool isCutNumberChanged = false; //切割次数是否改变
         public static bool isCutActionChanged = false; // 切刀动作是否改变
         public static bool isCutModeChanged = false; // 切刀方式是否改变
         public static bool isBackAfterCutChanged = false; // 切刀后归位是否改变
@@ -81,7 +81,7 @@ namespace PirnterUtility.Tool
         public static bool isRibbonSilverTailChanged = false; // 防银尾是否改变
         public static bool isWifiModeChanged = false; // wifi模式是否改变
         public static bool isIPModeChanged = false; // IP模式是否改变
-        public static bool isIPAdressChanged = false; // IP地址是否改变
+        public static bool isIPAddressChanged = false; // IP地址是否改变
         public static bool isPortNoChanged = false; // 端口号码是否改变
         public static bool isGatewayChanged = false; // Gateway 是否改变
         public static bool isMaskChanged = false; // 子网掩码是否改变
