@@ -148,23 +148,23 @@ namespace PirnterUtility
                                 if (LengthOfVoidPrintoutTxt.Text == "") LengthOfVoidPrintoutTxt.Text = "0";//Void printout length
                                 if (ReserveBlankLenTxt.Text == "") ReserveBlankLenTxt.Text = "0";//Reserve blank length
 
-                                FeedOffsetBox.Text = UnitChange.OtherstoMin(double.Parse(FeedOffsetBox.Text), unitType);//Feed offset
-                                ShiftXTxt.Text = UnitChange.OtherstoMin(double.Parse(ShiftXTxt.Text), unitType);//ShiftX
-                                ShiftYTxt.Text = UnitChange.OtherstoMin(double.Parse(ShiftYTxt.Text), unitType);//ShiftY
-                                LabelWidthTxt.Text = UnitChange.OtherstoMin(double.Parse(LabelWidthTxt.Text), unitType);//Label width
-                                LabelHeightTxt.Text = UnitChange.OtherstoMin(double.Parse(LabelHeightTxt.Text), unitType);//Label height
-                                LayoutHeightTxt.Text = UnitChange.OtherstoMin(double.Parse(LayoutHeightTxt.Text), unitType);//Layout height
-                                GapDistanceTxt.Text = UnitChange.OtherstoMin(double.Parse(GapDistanceTxt.Text), unitType);//Gap distance
-                                GapOffsetTxt.Text = UnitChange.OtherstoMin(double.Parse(GapOffsetTxt.Text), unitType);//Gap offset
-                                BLineThicknessTxt.Text = UnitChange.OtherstoMin(double.Parse(BLineThicknessTxt.Text), unitType);//B line thickness
-                                BLineFeedLenTxt.Text = UnitChange.OtherstoMin(double.Parse(BLineFeedLenTxt.Text), unitType);//B line feed length
-                                ContinueOffsetTxt.Text = UnitChange.OtherstoMin(double.Parse(ContinueOffsetTxt.Text), unitType);//continue offset
-                                ReferenceXTxt.Text = UnitChange.OtherstoMin(double.Parse(ReferenceXTxt.Text), unitType);//Reference X
-                                ReferenceYTxt.Text = UnitChange.OtherstoMin(double.Parse(ReferenceYTxt.Text), unitType);//Reference Y
+                                FeedOffsetBox.Text = UnitChange.OtherstoMillim(double.Parse(FeedOffsetBox.Text), unitType);//Feed offset
+                                ShiftXTxt.Text = UnitChange.OtherstoMillim(double.Parse(ShiftXTxt.Text), unitType);//ShiftX
+                                ShiftYTxt.Text = UnitChange.OtherstoMillim(double.Parse(ShiftYTxt.Text), unitType);//ShiftY
+                                LabelWidthTxt.Text = UnitChange.OtherstoMillim(double.Parse(LabelWidthTxt.Text), unitType);//Label width
+                                LabelHeightTxt.Text = UnitChange.OtherstoMillim(double.Parse(LabelHeightTxt.Text), unitType);//Label height
+                                LayoutHeightTxt.Text = UnitChange.OtherstoMillim(double.Parse(LayoutHeightTxt.Text), unitType);//Layout height
+                                GapDistanceTxt.Text = UnitChange.OtherstoMillim(double.Parse(GapDistanceTxt.Text), unitType);//Gap distance
+                                GapOffsetTxt.Text = UnitChange.OtherstoMillim(double.Parse(GapOffsetTxt.Text), unitType);//Gap offset
+                                BLineThicknessTxt.Text = UnitChange.OtherstoMillim(double.Parse(BLineThicknessTxt.Text), unitType);//B line thickness
+                                BLineFeedLenTxt.Text = UnitChange.OtherstoMillim(double.Parse(BLineFeedLenTxt.Text), unitType);//B line feed length
+                                ContinueOffsetTxt.Text = UnitChange.OtherstoMillim(double.Parse(ContinueOffsetTxt.Text), unitType);//continue offset
+                                ReferenceXTxt.Text = UnitChange.OtherstoMillim(double.Parse(ReferenceXTxt.Text), unitType);//Reference X
+                                ReferenceYTxt.Text = UnitChange.OtherstoMillim(double.Parse(ReferenceYTxt.Text), unitType);//Reference Y
 
-                                PositionTagTxt.Text = UnitChange.OtherstoMin(double.Parse(PositionTagTxt.Text), unitType);//Tag Begin
-                                LengthOfVoidPrintoutTxt.Text = UnitChange.OtherstoMin(double.Parse(LengthOfVoidPrintoutTxt.Text), unitType);//Void printout length
-                                ReserveBlankLenTxt.Text = UnitChange.OtherstoMin(double.Parse(ReserveBlankLenTxt.Text), unitType);//Reserve blank length
+                                PositionTagTxt.Text = UnitChange.OtherstoMillim(double.Parse(PositionTagTxt.Text), unitType);//Tag Begin
+                                LengthOfVoidPrintoutTxt.Text = UnitChange.OtherstoMillim(double.Parse(LengthOfVoidPrintoutTxt.Text), unitType);//Void printout length
+                                ReserveBlankLenTxt.Text = UnitChange.OtherstoMillim(double.Parse(ReserveBlankLenTxt.Text), unitType);//Reserve blank length
 
 
 

@@ -92,7 +92,7 @@ namespace PirnterUtility {
                         AfterUnitTxt.Text = Tool.UnitChange.OtherstoPixel(value, unitType_Before);
                         break;
                     case "mm":
-                        AfterUnitTxt.Text = Tool.UnitChange.OtherstoMin(value, unitType_Before);
+                        AfterUnitTxt.Text = Tool.UnitChange.OtherstoMillim(value, unitType_Before);
                         break;
                     case "cm":
                         AfterUnitTxt.Text = Tool.UnitChange.OtherstoCm(value, unitType_Before);

@@ -23,7 +23,7 @@ namespace PrinterUtility.Tests
             Assert.Equal(dpi.ToString(), UnitChange.OtherstoPixel(25.4, "mm"));
             Assert.Equal(dpi.ToString(), UnitChange.OtherstoPixel(2.54, "cm"));
             Assert.Equal(dpi.ToString(), UnitChange.OtherstoPixel(1, "inch"));
-            Assert.Equal(25.4, double.Parse(UnitChange.OtherstoMin(dpi, "dot")));
+            Assert.Equal(25.4, double.Parse(UnitChange.OtherstoMillim(dpi, "dot")));
             Assert.Equal(2.54, double.Parse(UnitChange.OtherstoCm(dpi, "dot")));
             Assert.Equal(1.0, double.Parse(UnitChange.OtherstoInch(dpi, "dot")));
 
@@ -42,7 +42,7 @@ namespace PrinterUtility.Tests
 
             Assert.Equal("200", UnitChange.OtherstoPixel(25, "mm"));   // 199.80 dots
             Assert.Equal("-200", UnitChange.OtherstoPixel(-25, "mm"));
-            Assert.Equal(25.0, double.Parse(UnitChange.OtherstoMin(200, "dot")));   // 25.025 mm
+            Assert.Equal(25.0, double.Parse(UnitChange.OtherstoMillim(200, "dot")));   // 25.025 mm
             Assert.Equal(2.50, double.Parse(UnitChange.OtherstoCm(200, "dot")));
             Assert.Equal(0.985, double.Parse(UnitChange.OtherstoInch(200, "dot"))); // 0.98522 in
         }
@@ -56,11 +56,11 @@ namespace PrinterUtility.Tests
 
             Assert.Equal(2.5, double.Parse(UnitChange.OtherstoCm(25, "mm")));
             Assert.Equal(1.0, double.Parse(UnitChange.OtherstoInch(25.4, "mm")));
-            Assert.Equal(50.8, double.Parse(UnitChange.OtherstoMin(2, "inch")));
+            Assert.Equal(50.8, double.Parse(UnitChange.OtherstoMillim(2, "inch")));
 
             Assert.Equal("13", UnitChange.OtherstoPixel(12.5, "mm"));
             Assert.Equal("2", UnitChange.OtherstoPixel(1.5, "inch"));
-            Assert.Equal(120.0, double.Parse(UnitChange.OtherstoMin(120, "dot")));
+            Assert.Equal(120.0, double.Parse(UnitChange.OtherstoMillim(120, "dot")));
             Assert.Equal(120.0, double.Parse(UnitChange.OtherstoCm(120, "dot")));
             Assert.Equal(120.0, UnitChange.PixeltoMillim(120), 9);
             Assert.Equal(13, UnitChange.MillimtoPixel(12.5));

@@ -86,7 +86,7 @@ namespace PirnterUtility.Tool
             return ToPixel(ToInch(value, unit, unitsPerInch), unitsPerInch).ToString();
         }
 
-        public static string OtherstoMin(double value, string unit)
+        public static string OtherstoMillim(double value, string unit)
         {
             return (ToInch(value, unit, 25.4) * 25.4).ToString("0.0");
         }
