@@ -12,7 +12,7 @@ namespace PirnterUtility.Tool
     public struct USBBroadcastinterface
     {
         internal int Size;
-        internal int USBType;
+        internal int DeviceType;
         internal int Reserved;
         internal Guid ClassGuid;
         internal short Name;

@@ -29,7 +29,7 @@ namespace PirnterUtility.Tool
         {
             USBBroadcastinterface filter = new USBBroadcastinterface();
             filter.Size = Marshal.SizeOf(typeof(USBBroadcastinterface));
-            filter.USBType = DBT_DEVTYP_DEVICEINTERFACE;
+            filter.DeviceType = DBT_DEVTYP_DEVICEINTERFACE;
             filter.ClassGuid = GuidDevinterfaceUSBDevice;
             notificationHandle = RegisterDeviceNotification(windowHandle, ref filter, DEVICE_NOTIFY_WINDOW_HANDLE);
         }
