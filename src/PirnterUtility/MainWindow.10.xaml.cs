@@ -19,7 +19,7 @@ namespace PirnterUtility
         {
             Byte[] temp = null;
             if (System.Text.Encoding.Default.GetString(data).Contains("FB:"))
-                temp = ConvertTool.removeRedundantBtye(data);
+                temp = ConvertTool.removeRedundantByte(data);
             else
                 temp = data;
             var readStr = System.Text.Encoding.Default.GetString(temp).Replace("\0", "").Replace("\r\n", "");
@@ -57,7 +57,7 @@ namespace PirnterUtility
 
             Byte[] temp = null;
             if (System.Text.Encoding.Default.GetString(data).Contains("FB:"))
-                temp = ConvertTool.removeRedundantBtye(data);
+                temp = ConvertTool.removeRedundantByte(data);
             else
                 temp = data;
             var readStr = System.Text.Encoding.Default.GetString(temp).Replace("\0", "").Replace("\r\n", "");
@@ -96,7 +96,7 @@ namespace PirnterUtility
 
             Byte[] temp = null;
             if (System.Text.Encoding.Default.GetString(data).Contains("FB:"))
-                temp = ConvertTool.removeRedundantBtye(data);
+                temp = ConvertTool.removeRedundantByte(data);
             else
                 temp = data;
             var readStr = System.Text.Encoding.Default.GetString(temp).Replace("\0", "").Replace("\r\n", "");

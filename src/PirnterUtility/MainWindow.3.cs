@@ -177,7 +177,7 @@ public partial class MainWindow : Window
         byte[] realResult;
         if (System.Text.Encoding.Default.GetString(data).Contains("FB:"))
         {
-            realResult = ConvertTool.removeRedundantBtye(data);
+            realResult = ConvertTool.removeRedundantByte(data);
         }
         else
         {
@@ -282,7 +282,7 @@ public partial class MainWindow : Window
     private void SetRFIDColumnData(byte[] data) {
         byte[] realResult=null;
         if (System.Text.Encoding.Default.GetString(data).Contains("FB:")){
-            realResult = ConvertTool.removeRedundantBtye(data);
+            realResult = ConvertTool.removeRedundantByte(data);
         }
         else {
             realResult = data;
@@ -406,7 +406,7 @@ public partial class MainWindow : Window
     private void SetReadRFIDColumnData(byte[] data) {
         byte[] realResult=null;
         if (System.Text.Encoding.Default.GetString(data).Contains("FB:")){
-            realResult = ConvertTool.removeRedundantBtye(data);
+            realResult = ConvertTool.removeRedundantByte(data);
         }
         else
             {
@@ -469,7 +469,7 @@ public partial class MainWindow : Window
         byte[] realResult = null;
         if (System.Text.Encoding.Default.GetString(data).Contains("FB:"))
         {
-            realResult = ConvertTool.removeRedundantBtye(data);
+            realResult = ConvertTool.removeRedundantByte(data);
         }
         else
         {
@@ -514,7 +514,7 @@ public partial class MainWindow : Window
         byte[] realResult = null;
         if (System.Text.Encoding.Default.GetString(data).Contains("FB:"))
         {
-            realResult = ConvertTool.removeRedundantBtye(data);
+            realResult = ConvertTool.removeRedundantByte(data);
         }
         else
         {
@@ -536,7 +536,7 @@ public partial class MainWindow : Window
         byte[] realResult = null;
         if (System.Text.Encoding.Default.GetString(data).Contains("FB:"))
         {
-            realResult = ConvertTool.removeRedundantBtye(data);
+            realResult = ConvertTool.removeRedundantByte(data);
         }
         else
         {
@@ -624,7 +624,7 @@ public partial class MainWindow : Window
         byte[] realResult = null;
         if (System.Text.Encoding.Default.GetString(data).Contains("FB:"))
         {
-            realResult = ConvertTool.removeRedundantBtye(data);
+            realResult = ConvertTool.removeRedundantByte(data);
         }
         else
         {
@@ -713,7 +713,7 @@ public partial class MainWindow : Window
         byte[] realResult = null;
         if (System.Text.Encoding.Default.GetString(data).Contains("FB:"))
         {
-            realResult = ConvertTool.removeRedundantBtye(data);
+            realResult = ConvertTool.removeRedundantByte(data);
         }
         else
         {
@@ -739,7 +739,7 @@ public partial class MainWindow : Window
         byte[] realResult = null;
         if (System.Text.Encoding.Default.GetString(data).Contains("FB:"))
         {
-            realResult = ConvertTool.removeRedundantBtye(data);
+            realResult = ConvertTool.removeRedundantByte(data);
         }
         else
         {
@@ -765,7 +765,7 @@ public partial class MainWindow : Window
         byte[] realResult = null;
         if (System.Text.Encoding.Default.GetString(data).Contains("FB:"))
         {
-            realResult = ConvertTool.removeRedundantBtye(data);
+            realResult = ConvertTool.removeRedundantByte(data);
         }
         else
         {
@@ -786,7 +786,7 @@ public partial class MainWindow : Window
         byte[] realResult = null;
         if (System.Text.Encoding.Default.GetString(data).Contains("FB:"))
         {
-            realResult = ConvertTool.removeRedundantBtye(data);
+            realResult = ConvertTool.removeRedundantByte(data);
         }
         else
         {
@@ -802,7 +802,7 @@ public partial class MainWindow : Window
         byte[] realResult = null;
         if (System.Text.Encoding.Default.GetString(data).Contains("FB:"))
         {
-            realResult = ConvertTool.removeRedundantBtye(data);
+            realResult = ConvertTool.removeRedundantByte(data);
         }
         else
         {
@@ -821,7 +821,7 @@ public partial class MainWindow : Window
         byte[] realResult = null;
         if (System.Text.Encoding.Default.GetString(data).Contains("FB:"))
         {
-            realResult = ConvertTool.removeRedundantBtye(data);
+            realResult = ConvertTool.removeRedundantByte(data);
         }
         else
         {

@@ -545,7 +545,7 @@ namespace PirnterUtility
             byte[] Data = null;
             if (Encoding.Default.GetString(data).Contains("FB:"))
             {
-                Data = Tool.ConvertTool.removeRedundantBtye(data);
+                Data = Tool.ConvertTool.removeRedundantByte(data);
             }
             else
             {
@@ -741,7 +741,7 @@ namespace PirnterUtility
             byte[] Data = null;
             if (Encoding.Default.GetString(data).Contains("FB:"))
             {
-                Data = Tool.ConvertTool.removeRedundantBtye(data);
+                Data = Tool.ConvertTool.removeRedundantByte(data);
             }
             else
             {
@@ -818,7 +818,7 @@ namespace PirnterUtility
             byte[] Data = null;
             if (Encoding.Default.GetString(data).Contains("FB:"))
             {
-                Data = Tool.ConvertTool.removeRedundantBtye(data);
+                Data = Tool.ConvertTool.removeRedundantByte(data);
             }
             else
             {
@@ -847,7 +847,7 @@ namespace PirnterUtility
             byte[] Data = null;
             if (Encoding.Default.GetString(data).Contains("FB:"))
             {
-                Data = Tool.ConvertTool.removeRedundantBtye(data);
+                Data = Tool.ConvertTool.removeRedundantByte(data);
             }
             else
             {

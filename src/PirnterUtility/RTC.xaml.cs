@@ -327,7 +327,7 @@ namespace PirnterUtility {
         private void SetRTCColumnData(Byte[] data) {
             byte[] rtc_data = null;
             if (Encoding.Default.GetString(data).Contains("FB:")) {
-                rtc_data = ConvertTool.removeRedundantBtye(data);
+                rtc_data = ConvertTool.removeRedundantByte(data);
             } else {
                 rtc_data = data;
             }

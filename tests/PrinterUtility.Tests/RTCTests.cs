@@ -25,7 +25,7 @@ namespace PrinterUtility.Tests
                 ? Encoding.ASCII.GetBytes("FB:").Concat(block).Concat(Encoding.ASCII.GetBytes("\r\n")).ToArray()
                 : block;
 
-            byte[] payload = withPrefix ? ConvertTool.removeRedundantBtye(reply) : reply;
+            byte[] payload = withPrefix ? ConvertTool.removeRedundantByte(reply) : reply;
             var rtc = (RTC_DATA)ConvertTool.BytesToStruct(payload, typeof(RTC_DATA));
 
             Assert.Equal((int)ClockDisplay.TWENTY_FOUR_HOUR, rtc.slClockDisplay);

@@ -185,7 +185,7 @@ namespace PirnterUtility.Tool
         /// one shorter, so index Length-2 is the new last element. For example, 10 bytes keep the
         /// original indices 3 to 7, which is 5 bytes. Fewer than five bytes makes a RemoveAt throw.
         /// </summary>
-        public static byte[] removeRedundantBtye(byte[] recBuffer)
+        public static byte[] removeRedundantByte(byte[] recBuffer)
         {
             List<Byte> myList = recBuffer.ToList<Byte>();
             myList.RemoveAt(recBuffer.Length - 1);
