@@ -8,7 +8,6 @@
  * signals a completed reply through isSettingOK alone). Any transport failure sets
  * connectStatus to 2 and tears down socket and thread through disconnect.
  */
-using PirnterUtility.Tool;
 using PrinterUtility;
 using PrinterUtility.Tool;
 using System;
@@ -284,7 +283,6 @@ internal class SocketConnect
         /// SocketClient.Send		送指令
         /// </summary>
         /// <returns></returns>
-        /// ---
         public static bool SocketSendCmd(string cmdType, byte[] data, string dataCmd, string msg, string errMsg)
         {
             // Clears the completion flags and the last reply before any branch runs, so a waiter
@@ -621,10 +619,9 @@ internal class SocketConnect
                         return;
                     }
                     Trace("RECV", CommResultType.None, "Size=" + dataLength.ToString());
-                    byte[] sendData = Encoding.Default.GetBytes(dataCmd);
                     // This nested send runs on the current receive thread. It resets the flags and
                     // the result, and starts ReceiveInfo as the new ThreadClient.
-                    SocketConnect.SocketSendCmd("Data", sendData, null, null, null);
+                    SocketSendCmd("Data", Encoding.Default.GetBytes(dataCmd), null, null, null);
                 }
                 catch (SocketException ex)
                 {
