@@ -570,7 +570,7 @@ internal class SocketConnect
                         // The byte just before CR. Example: "FB:120\r\n" has 8 bytes, commandSize
                         // is 6, and the byte checked is '0', so neither failure branch applies.
                         byte commandByte = buffer[commandSize - 1];
-                        if (commandByte == (byte)'n' || commandByte == (byte)'N')
+                        if (commandByte == 'n' || commandByte == 'N')
                         {
                             ErrorMsg = "N";
                             mRecevieData = buffer;
@@ -578,7 +578,7 @@ internal class SocketConnect
                             SetCommResult(CommResultType.FailAck, Log_Tool.PreviewBytes(buffer));
                             return;
                         }
-                        if (commandByte == (byte)'g' || commandByte == (byte)'G')
+                        if (commandByte == 'g' || commandByte == 'G')
                         {
                             ErrorMsg = "0";
                             mRecevieData = buffer;

@@ -522,12 +522,12 @@ internal static class USBConnect
 				message = "Size response missing CRLF: " + preview;
 				return CommResultType.UnknownAck;
 			}
-			if (commandByte == (byte)'n' || commandByte == (byte)'N')
+			if (commandByte == 'n' || commandByte == 'N')
 			{
 				errorMsg = "N";
 				return CommResultType.FailAck;
 			}
-			if (commandByte == (byte)'g' || commandByte == (byte)'G')
+			if (commandByte == 'g' || commandByte == 'G')
 			{
 				errorMsg = "0";
 				return CommResultType.FailAck;
