@@ -1658,13 +1658,13 @@ namespace PirnterUtility
                         {
                             Tool.USBConnect.isCMDPass = true;
                             if (sizeCmd.Contains("SET"))
-                                Tool.USBConnect.receiveTimes = 1;
+                                Tool.USBConnect.receiveSeconds = 1;
                             else if (sizeCmd.Contains("GET"))
-                                Tool.USBConnect.receiveTimes = 3;
+                                Tool.USBConnect.receiveSeconds = 3;
                         }
                         else if (sizeCmd.Contains("DEFAULT") || sizeCmd.Contains("TESTPRINT") || sizeCmd.Contains("RFID_VALIDNO") || sizeCmd.Contains("&RFID_VOIDNO") || sizeCmd.Contains("FORMFEED") || sizeCmd.Contains("RESET"))
                         {
-                            Tool.USBConnect.receiveTimes = 0;
+                            Tool.USBConnect.receiveSeconds = 0;
                         }
                         dataCmdArray = Encoding.UTF8.GetBytes(sizeCmd);
                         if (CommandEncodeingCom.SelectedIndex == 1)
@@ -1736,13 +1736,13 @@ namespace PirnterUtility
                         {
                             Tool.USBConnect.isCMDPass = true;
                             if (CMD.Contains("SET"))
-                                Tool.USBConnect.receiveTimes = 1;
+                                Tool.USBConnect.receiveSeconds = 1;
                             else if (CMD.Contains("GET"))
-                                Tool.USBConnect.receiveTimes = 3;
+                                Tool.USBConnect.receiveSeconds = 3;
                         }
                         else if (CMD.Contains("DEFAULT") || CMD.Contains("TESTPRINT"))
                         {
-                            Tool.USBConnect.receiveTimes = 0;
+                            Tool.USBConnect.receiveSeconds = 0;
                         }
                         if (CMD.Contains("GAPADCFILEALL"))
                             Tool.USBConnect.USBSendCMD("Default", binData, null, this.FindResource("CalibrateSensordata") as String, null, isSetWifi);

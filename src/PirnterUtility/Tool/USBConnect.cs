@@ -117,7 +117,7 @@ internal static class USBConnect
 		/// Seconds such a passed command waits for its answer (1 for SET, 3 for GET, 0 for
 		/// commands that do not answer).
 		/// </summary>
-		public static int receiveTimes = 1;
+		public static int receiveSeconds = 1;
 		/// <summary>
 		/// Outcome of the latest exchange, cleared at each send.
 		/// </summary>
@@ -425,7 +425,7 @@ internal static class USBConnect
 					{
 						ShowResult(CommResultType.Success, msg);
 					}
-					if (isCMDPass && receiveTimes > 0)
+					if (isCMDPass && receiveSeconds > 0)
 					{
 						ReceivePassedReply();
 					}
@@ -736,19 +736,19 @@ internal static class USBConnect
 
 		/// <summary>
 		/// Reads the answer to a passed "Default" command on the caller's thread, waiting up to
-		/// receiveTimes seconds. No answer is no failure: the result stays NoResponseExpected.
+		/// receiveSeconds seconds. No answer is no failure: the result stays NoResponseExpected.
 		/// </summary>
 		private static void ReceivePassedReply()
 		{
 			try
 			{
-				byte[] reply = ReceiveUntilCrlf(512, receiveTimes * 1000);
+				byte[] reply = ReceiveUntilCrlf(512, receiveSeconds * 1000);
 				mRecevieData = reply;
 				SetCommResult(CommResultType.Success, Log_Tool.PreviewBytes(reply));
 			}
 			catch (TimeoutException)
 			{
-				Trace("RECV", CommResultType.None, "No answer within " + receiveTimes.ToString() + " s");
+				Trace("RECV", CommResultType.None, "No answer within " + receiveSeconds.ToString() + " s");
 			}
 		}
 		#endregion
