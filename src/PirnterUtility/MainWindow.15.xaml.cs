@@ -424,7 +424,7 @@ namespace PirnterUtility
                                 {
                                     DeviceType = "usb",
                                     USBSN = usbSN,
-                                    USBPortDescritption = portDescription,
+                                    USBPortDescription = portDescription,
                                     USBDeviceInstance = usbDeviceInstance,
                                     USBVIDPID = usbVIDPID,
                                     USBisLinked = linked,
@@ -459,7 +459,7 @@ namespace PirnterUtility
                                 {
                                     DeviceType = "usb",
                                     USBSN = usbSN,
-                                    USBPortDescritption = portDescription,
+                                    USBPortDescription = portDescription,
                                     USBDeviceInstance = usbDeviceInstance,
                                     USBVIDPID = usbVIDPID,
                                     USBPortName = "USB" + usbPorgNumber.ToString("D3")
@@ -489,7 +489,7 @@ namespace PirnterUtility
 
                     foreach (Device device in deviceList)
                     {
-                        if (device.USBPortDescritption.Replace(" ", "_").Contains(usbebug))
+                        if (device.USBPortDescription.Replace(" ", "_").Contains(usbebug))
                         {
                             device.USBPortName = (string)usbDeviceParameters.GetValue("PortName");
                         }

@@ -11,7 +11,7 @@ namespace PirnterUtility.Models
         public string PrinterName { get; set; }
 
         public string USBSN { get; set; }
-        public string USBPortDescritption { get; set; }
+        public string USBPortDescription { get; set; }
         public string USBDeviceInstance { get; set; }
         public string USBVIDPID { get; set; }
         public bool USBisLinked { get; set; }
@@ -31,7 +31,7 @@ namespace PirnterUtility.Models
             switch (DeviceType)
             {
                 case "usb":
-                    return string.IsNullOrEmpty(USBPortDescritption) ? USBPortName : USBPortName + " (" + USBPortDescritption + ")";
+                    return string.IsNullOrEmpty(USBPortDescription) ? USBPortName : USBPortName + " (" + USBPortDescription + ")";
                 case "rs232":
                     return RS232PortName;
                 case "wifi":
