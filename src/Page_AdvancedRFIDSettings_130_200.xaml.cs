@@ -1,3 +1,0 @@
-using PirnterUtility.Struct;
-using System.Windows;
-using System.Windows.Controls;
