@@ -959,7 +959,7 @@ namespace PirnterUtility
                     strLine = strLine.Trim();
                     // ReadToEnd drains stderr on the first pass, so later lines of the same run
                     // see an empty result.
-                    var result = p.StandardError.ReadToEnd().ToString();
+                    var result = p.StandardError.ReadToEnd();
                     if (strLine.Length > 0 && (strLine.Contains("成功") || strLine.Contains("SUCCESS")))
                     {
 
