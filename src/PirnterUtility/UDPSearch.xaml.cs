@@ -77,8 +77,8 @@ namespace PirnterUtility
         /// </summary>
         private static bool IsSendPort;
         /// <summary>
-        /// Used both as the local bind port and as the broadcast target port. GetPidByPort writes
-        /// 50001 and 60001 out again, so a change here must be repeated there.
+        /// Used both as the local bind port and as the broadcast target port. GetPidByPort looks
+        /// for both ports in netstat's output.
         /// </summary>
         private int SendPort = 50001;
         private int ReceivePort = 60001;
@@ -606,7 +606,7 @@ namespace PirnterUtility
             timer.Start();
 
 
-            countTimer = 3;
+            countTimer = timeoutSetting;
             this.Dispatcher.BeginInvoke(
                           new Action(() =>
                           {
@@ -1009,7 +1009,7 @@ namespace PirnterUtility
         {
             int num;
             List<int> list_pid = new List<int>();
-            int[] PortArray = new int[] { 50001, 60001 };
+            int[] PortArray = new int[] { SendPort, ReceivePort };
             for (int i = 0; i < 2; i++)
             {
 
