@@ -26,10 +26,10 @@ namespace PirnterUtility {
         }
 
         private void WindowThd_ContentRendered(object sender, EventArgs e) {
-            this.KeyDown += new KeyEventHandler(MainWindow_KeyDown);
+            this.KeyDown += new KeyEventHandler(WifiSearch_KeyDown);
         }
 
-        private void MainWindow_KeyDown(object sender, KeyEventArgs e) {
+        private void WifiSearch_KeyDown(object sender, KeyEventArgs e) {
             if (Keyboard.IsKeyDown(Key.S) && Keyboard.IsKeyDown(Key.M)) {
                 PrinterUtility.SetMacAddr setMacAddr = new PrinterUtility.SetMacAddr();
                 widowInitial(setMacAddr);
