@@ -86,11 +86,11 @@ namespace PirnterUtility
 
       BaudRateSettingCom.ItemsSource = baudRate;
       //获取波特率并设定
-      object propName = Application.Current.Properties["BaudRateSetting"];
+      object setting = Application.Current.Properties["BaudRateSetting"];
 
-      if (propName is int)
+      if (setting is int)
       {
-        switch ((int)propName)
+        switch ((int)setting)
         {
           case 1200:
             BaudRateSettingCom.SelectedIndex = 0;
@@ -119,11 +119,11 @@ namespace PirnterUtility
         }
       }
       //数据位获取并设定
-      propName = Application.Current.Properties["DataBitsSetting"];
+      setting = Application.Current.Properties["DataBitsSetting"];
 
-      if (propName is int)
+      if (setting is int)
       {
-        switch ((int)propName)
+        switch ((int)setting)
         {
           case 7:
             DatabitsSettingCom.SelectedIndex = 0;
@@ -135,11 +135,11 @@ namespace PirnterUtility
       }
 
       //检验位
-      propName = Application.Current.Properties["ParitySetting"];
+      setting = Application.Current.Properties["ParitySetting"];
 
-      if (propName is Parity)
+      if (setting is Parity)
       {
-        switch ((Parity)propName)
+        switch ((Parity)setting)
         {
           case Parity.None:
             ParitySettingCom.SelectedIndex = 0;
@@ -154,10 +154,10 @@ namespace PirnterUtility
       }
 
       // 停止位
-      propName = Application.Current.Properties["StopBitsSetting"];
-      if (propName is StopBits)
+      setting = Application.Current.Properties["StopBitsSetting"];
+      if (setting is StopBits)
       {
-        switch ((StopBits)propName)
+        switch ((StopBits)setting)
         {
           case StopBits.One:
             StopBitsSettingCom.SelectedIndex = 0;
@@ -169,11 +169,11 @@ namespace PirnterUtility
       }
 
       //流控制
-      propName = Application.Current.Properties["FlowContorlSetting"];
+      setting = Application.Current.Properties["FlowContorlSetting"];
 
-      if (propName is Handshake)
+      if (setting is Handshake)
       {
-        switch ((Handshake)propName)
+        switch ((Handshake)setting)
         {
           case Handshake.None:
             FlowControlSettingCom.SelectedIndex = 0;
@@ -193,9 +193,9 @@ namespace PirnterUtility
     /// <param name="e"></param>
     private void RS232SettngChanged(object sender, System.Windows.Controls.SelectionChangedEventArgs e)
     {
-      string cbNmae = ((ComboBox)sender).Name;
+      string comboBoxName = ((ComboBox)sender).Name;
 
-      switch (cbNmae)
+      switch (comboBoxName)
       {
         case "BaudRateSettingCom":
           switch (BaudRateSettingCom.SelectedIndex)
