@@ -46,10 +46,8 @@ namespace PrinterUtility
             if (changelogGrid?.Columns == null || changelogGrid.Columns.Count < 2) return;
             // Each header falls back to its fixed text when the resource is absent or is not a
             // string.
-            var dateH = this.TryFindResource("Changelog_Date") as string ?? "Date";
-            var verH = this.TryFindResource("Changelog_Version") as string ?? "Version";
-            changelogGrid.Columns[0].Header = dateH;
-            changelogGrid.Columns[1].Header = verH;
+            changelogGrid.Columns[0].Header = this.TryFindResource("Changelog_Date") as string ?? "Date";
+            changelogGrid.Columns[1].Header = this.TryFindResource("Changelog_Version") as string ?? "Version";
         }
     }
 }
