@@ -147,8 +147,7 @@ namespace PrinterUtility
             {
                 if (Convert.ToInt32(A7_A6_Hex) % 2 == 1)
                 {
-                    int tmp = Convert.ToInt32(A7_A6_Hex) - 1;
-                    A7_A6_Hex = tmp.ToString();
+                    A7_A6_Hex = (Convert.ToInt32(A7_A6_Hex) - 1).ToString();
                 }
             }
             else
