@@ -361,10 +361,9 @@ namespace PirnterUtility {
             RTC_Object.slSecond = int.Parse(SecTxt.Text);
 
             RTCData = StructToBytes(RTC_SETTING);
-            int RTCdata_Length = RTCData.Length;
 
             string senddata_Type;
-            senddata_Type = "&" + "SET" + "," + "TD" + "," + Interface + "," + RTCdata_Length.ToString() + ",";
+            senddata_Type = "&" + "SET" + "," + "TD" + "," + Interface + "," + RTCData.Length.ToString() + ",";
             Byte[] senddata = Encoding.Default.GetBytes(senddata_Type);
             Byte[] end_op = Encoding.Default.GetBytes("\r\n");
             List<Byte> setting_data = new List<Byte>();
