@@ -229,11 +229,11 @@ namespace PirnterUtility
 
                 SendData = new Struct.UDP.SEND_CMD();
                 // A blank 255-byte payload; getSendingDataToStruct resizes to 255 anyway.
-                byte[] b = new byte[255];
-                SendData = getSendingDataToStruct(SendData, b, "R");
+                byte[] payload = new byte[255];
+                SendData = getSendingDataToStruct(SendData, payload, "R");
                 // SendData was assigned on the line before, which StructToBytes needs because it
                 // reads the field rather than a parameter.
-                byte[] c = StructToBytes(SEND_DATA);
+                byte[] bytes = StructToBytes(SEND_DATA);
 
                 //___________________開執行緒________________
                 ThreadReceivInfo = new Thread(receiveINFOData);
@@ -248,7 +248,7 @@ namespace PirnterUtility
                 startTimer();  //觸發時間控制項開關
 
                 //___________________發送給Printers________________
-                sendCmd(c);
+                sendCmd(bytes);
             }
             else
             {
@@ -327,10 +327,10 @@ namespace PirnterUtility
                 SendPrinteInfo = getTextInfoToStruct(SendPrinteInfo);////____________________2.將TEXTBOX的數值丟到INFO STRUCT 
                 // These bytes become the payload of the "S" command; getSendingDataToStruct pads
                 // them with zeros or cuts them to 255 bytes.
-                byte[] b = StructToBytes(INFO);////____________________3.將INFO轉CMDSTRUCT 
+                byte[] payload = StructToBytes(INFO);////____________________3.將INFO轉CMDSTRUCT 
 
                 SendData = new Struct.UDP.SEND_CMD();
-                SendData = getSendingDataToStruct(SendData, b, "S");
+                SendData = getSendingDataToStruct(SendData, payload, "S");
                 byte[] bytes = StructToBytes(SEND_DATA);
                 if (initialUDPClient())
                 {
@@ -679,9 +679,9 @@ namespace PirnterUtility
                 {
                     // This break leaves only the inner loop, but isDataEmpty stays true whatever
                     // the later children hold.
-                    foreach (var item1 in ((StackPanel)item).Children)
+                    foreach (var child in ((StackPanel)item).Children)
                     {
-                        if (item1.GetType().ToString().Contains("TextBox") && ((TextBox)item1).Text == "")
+                        if (child.GetType().ToString().Contains("TextBox") && ((TextBox)child).Text == "")
                         {
                             isDataEmpty = true;
                             break;
