@@ -115,7 +115,8 @@ namespace PrinterUtility.Tests
         public void AnUnansweredReadTimesOutWithAnEmptyReply()
         {
             RS232Connect.SerialPortSendCMD("ReceiveString", Bytes("&GET,GPO,VALUE,R\r\n"), null, null, null, false);
-            WaitLikeCaller();
+            // The empty buffer is stored just after isTimeout is set.
+            SpinWait.SpinUntil(() => RS232Connect.mRecevieData != null, 3000);
             Assert.True(RS232Connect.isTimeout);
             Assert.Equal(CommResultType.Timeout, RS232Connect.LastResultType);
             Assert.Equal(0, RS232Connect.mRecevieData[0]);
