@@ -1,6 +1,6 @@
 // The main window's generated part: the fields of its named elements, the loader of
 // mainwindow.xaml and the connector, which hands each connection id to ConnectElement
-// (MainWindow.18.xaml.cs).
+// (MainWindow.ElementConnector.cs).
 namespace PirnterUtility {
     public partial class MainWindow : System.Windows.Window, System.Windows.Markup.IComponentConnector {
         internal PirnterUtility.MainWindow WindowTitle;

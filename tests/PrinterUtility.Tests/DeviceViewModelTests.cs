@@ -8,7 +8,7 @@ namespace PrinterUtility.Tests
 {
     public class DeviceViewModelTests
     {
-        // As MainWindow.15 does: each radio change clears its own list without removePort and
+        // As MainWindow.StatusUsbAndPortSelection.cs does: each radio change clears its own list without removePort and
         // rescans, so the same printer is added again and, as the one just found, the callers
         // select it as the last entry; an unplug removes that list's devices.
         [Fact]
