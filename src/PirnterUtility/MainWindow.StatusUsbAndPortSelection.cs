@@ -395,10 +395,10 @@ namespace PirnterUtility
                         RegistryKey deviceParameters =
                             usbSNKey.OpenSubKey(item + @"\#\Device Parameters");
                         string portDescription = null;
-                        int usbPorgNumber = 0;
+                        int usbPortNumber = 0;
                         if (deviceParameters.GetValue("Port Number") != null)
                         {
-                            usbPorgNumber = (int)deviceParameters.GetValue("Port Number");
+                            usbPortNumber = (int)deviceParameters.GetValue("Port Number");
                         }
                         bool linked = false;
                         if (OSVersion == "5.1")
@@ -428,7 +428,7 @@ namespace PirnterUtility
                                     USBDeviceInstance = usbDeviceInstance,
                                     USBVIDPID = usbVIDPID,
                                     USBisLinked = linked,
-                                    USBPortName = "USB" + usbPorgNumber.ToString("D3")
+                                    USBPortName = "USB" + usbPortNumber.ToString("D3")
                                 };
                                 deviceList.Add(device);
                             }
@@ -444,7 +444,7 @@ namespace PirnterUtility
                                     USBSN = usbSN,
                                     USBDeviceInstance = usbDeviceInstance,
                                     USBVIDPID = usbVIDPID,
-                                    USBPortName = "USB" + usbPorgNumber.ToString("D3")
+                                    USBPortName = "USB" + usbPortNumber.ToString("D3")
                                 };
                                 deviceList.Add(device);
                             }
@@ -462,7 +462,7 @@ namespace PirnterUtility
                                     USBPortDescription = portDescription,
                                     USBDeviceInstance = usbDeviceInstance,
                                     USBVIDPID = usbVIDPID,
-                                    USBPortName = "USB" + usbPorgNumber.ToString("D3")
+                                    USBPortName = "USB" + usbPortNumber.ToString("D3")
                                 };
                                 deviceList.Add(device);
                             }
@@ -479,9 +479,9 @@ namespace PirnterUtility
         {
             //获取USB虚拟端口（后续使用虚拟端口传输数据）
             RegistryKey usbPortNamekey = rkLocalMachine.OpenSubKey("SYSTEM\\CurrentControlSet\\Enum\\USBPRINT");
-            foreach (string usbebug in usbPortNamekey.GetSubKeyNames())
+            foreach (string hardwareId in usbPortNamekey.GetSubKeyNames())
             {
-                RegistryKey usbDeviceObjecId = usbPortNamekey.OpenSubKey(usbebug);
+                RegistryKey usbDeviceObjecId = usbPortNamekey.OpenSubKey(hardwareId);
                 foreach (string instanceId in usbDeviceObjecId.GetSubKeyNames())
                 {
                     RegistryKey usbDeviceParameters =
@@ -489,7 +489,7 @@ namespace PirnterUtility
 
                     foreach (Device device in deviceList)
                     {
-                        if (device.USBPortDescription.Replace(" ", "_").Contains(usbebug))
+                        if (device.USBPortDescription.Replace(" ", "_").Contains(hardwareId))
                         {
                             device.USBPortName = (string)usbDeviceParameters.GetValue("PortName");
                         }
