@@ -379,8 +379,7 @@ namespace PirnterUtility
         }
         public void chageToGNData(int index, int intVALUE)
         {
-            Byte[] temp = new Byte[4];
-            temp = BitConverter.GetBytes(intVALUE);
+            Byte[] temp = BitConverter.GetBytes(intVALUE);
 
             for (int i = index * 4; i < (index + 1) * 4; i++)
             {
@@ -493,8 +492,7 @@ namespace PirnterUtility
         }
         public void chageToSensorData(int index, int intVALUE)
         {
-            Byte[] temp = new Byte[4];
-            temp = BitConverter.GetBytes(intVALUE);
+            Byte[] temp = BitConverter.GetBytes(intVALUE);
 
             for (int i = index * 4; i < (index + 1) * 4; i++)
             {
@@ -634,7 +632,6 @@ namespace PirnterUtility
                 em = "E";
             }
             var WriteDataresult = WriteDataTxt.Text;
-            var tempStr = WriteDataresult;
             Byte[] WriteDataArray = System.Text.Encoding.Default.GetBytes(WriteDataTxt.Text);
             string Header = "";
 
@@ -647,7 +644,7 @@ namespace PirnterUtility
             {
                 tempList.Add(HeaderByte[i]);
             }
-            for (int i = 0; i < tempStr.Length; i++)
+            for (int i = 0; i < WriteDataresult.Length; i++)
             {
                 tempList.Add(WriteDataArray[i]);
             }
@@ -661,7 +658,6 @@ namespace PirnterUtility
         private Byte[] ConvertSetAccessPwdUHFColumntoArray(string Interface)
         {
             var WriteAccessPwdresult = WriteAccessPwdTxt.Text;
-            var tempStr = WriteAccessPwdresult;
             Byte[] WriteAccessPwdArray = System.Text.Encoding.Default.GetBytes(WriteAccessPwdTxt.Text);
             string Header = "";
 
@@ -674,7 +670,7 @@ namespace PirnterUtility
             {
                 tempList.Add(HeaderByte[i]);
             }
-            for (int i = 0; i < tempStr.Length; i++)
+            for (int i = 0; i < WriteAccessPwdresult.Length; i++)
             {
                 tempList.Add(WriteAccessPwdArray[i]);
             }
@@ -688,7 +684,6 @@ namespace PirnterUtility
         private Byte[] ConvertKillPwdUHFColumntoArray(string Interface)
         {
             var WriteKillPwdresult = WriteKillPwdTxt.Text;
-            var tempStr = WriteKillPwdresult;
             Byte[] WriteKillPwdArray = System.Text.Encoding.Default.GetBytes(WriteKillPwdTxt.Text);
             string Header = "";
 
@@ -701,7 +696,7 @@ namespace PirnterUtility
             {
                 tempList.Add(HeaderByte[i]);
             }
-            for (int i = 0; i < tempStr.Length; i++)
+            for (int i = 0; i < WriteKillPwdresult.Length; i++)
             {
                 tempList.Add(WriteKillPwdArray[i]);
             }
