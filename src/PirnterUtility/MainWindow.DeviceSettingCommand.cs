@@ -374,33 +374,33 @@ namespace PirnterUtility
             items = new List<FileListItems>();
             lvUsers1.ItemsSource = null;// 先清空listView
 
-            string sss = null;
+            string lineText = null;
             for (int d = addFBLen; d < buffer.Length; d++)
             {
-                sss += Convert.ToChar(buffer[d]).ToString();
+                lineText += Convert.ToChar(buffer[d]).ToString();
             }
-            if (sss.Contains("FB:1\r\n"))
+            if (lineText.Contains("FB:1\r\n"))
             {
                 items.Add(new FileListItems { ItemName = this.FindResource("FileListNoData") as String });
                 lvUsers1.ItemsSource = items;
                 return;
             }
 
-            sss = null;
+            lineText = null;
             for (int m = addFBLen; m < buffer.Length; m++)
             {
-                if (sss == "FB:")
+                if (lineText == "FB:")
                 {
-                    sss = null;
+                    lineText = null;
                 }
 
-                sss += Convert.ToChar(buffer[m]).ToString();
+                lineText += Convert.ToChar(buffer[m]).ToString();
                 if (m < buffer.Length - 2)
                 {
                     if (buffer[m + 1] == 0x0D && buffer[m + 2] == 0x0A)
                     {
-                        items.Add(new FileListItems { ItemName = sss });
-                        sss = null;
+                        items.Add(new FileListItems { ItemName = lineText });
+                        lineText = null;
                         m = m + 2;
                     }
                 }
@@ -409,8 +409,8 @@ namespace PirnterUtility
             if (items != null)
             {
                 lvUsers1.ItemsSource = items;
-                this.Dispatcher.Invoke(DispatcherPriority.Background, new ReceiveMessageUIUpdateDelegate(ReceiveMessageUIUpdate), FileContentTxt, sss);
-                sss = null;
+                this.Dispatcher.Invoke(DispatcherPriority.Background, new ReceiveMessageUIUpdateDelegate(ReceiveMessageUIUpdate), FileContentTxt, lineText);
+                lineText = null;
             }
         }
 

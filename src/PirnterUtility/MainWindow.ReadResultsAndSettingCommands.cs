@@ -622,20 +622,20 @@ namespace PirnterUtility
         private Byte[] ConvertSetDataUHFColumntoArray(string Interface)
         {
             //1F824,H,2,4,U,2AA4A001_
-            string em = "";
+            string memoryBank = "";
             if (WriteDataMemoryBankGen2Com.SelectedIndex == 1)
             {
-                em = "U";
+                memoryBank = "U";
             }
             else
             {
-                em = "E";
+                memoryBank = "E";
             }
             var WriteDataresult = WriteDataTxt.Text;
             Byte[] WriteDataArray = System.Text.Encoding.Default.GetBytes(WriteDataTxt.Text);
             string Header = "";
 
-            Header = "&RFID_UHF_WRITE," + Interface + ",H," + (Convert.ToInt16(StartingBlockTxt.Text) - 2).ToString() + "," + Convert.ToString(WriteDataresult.Length / 2) + "," + em + ",\"";
+            Header = "&RFID_UHF_WRITE," + Interface + ",H," + (Convert.ToInt16(StartingBlockTxt.Text) - 2).ToString() + "," + Convert.ToString(WriteDataresult.Length / 2) + "," + memoryBank + ",\"";
 
             Byte[] HeaderByte = System.Text.Encoding.Default.GetBytes(Header);
             Byte[] TailByte = System.Text.Encoding.Default.GetBytes("\"\r\n");
