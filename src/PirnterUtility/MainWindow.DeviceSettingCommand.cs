@@ -304,7 +304,7 @@ namespace PirnterUtility
 
             for (int i = 0; i < FileNameArr.Length; i++)
             {
-                if ((int)FileNameArr[i] >= 0x4E00 && (int)FileNameArr[i] <= 0x9FBB)//检测是否具备中文字符
+                if (FileNameArr[i] >= 0x4E00 && FileNameArr[i] <= 0x9FBB)//检测是否具备中文字符
                 {
                     havaCN = true;
                     break;

@@ -45,7 +45,7 @@ namespace PirnterUtility
                     if (WANURL != "" && WANPort != 0)
                     {
                         // 外網用
-                        connectStatus = PirnterUtility.Tool.SocketConnect.SocketConnectStatus(WANURL, (int)WANPort);
+                        connectStatus = PirnterUtility.Tool.SocketConnect.SocketConnectStatus(WANURL, WANPort);
                     }
                     else
                     {
@@ -837,7 +837,7 @@ namespace PirnterUtility
                                     PC_bit_hex_len = (int)sum_PC_bit / 8;
                                     PC_dataHEX2 = PC_bit_hex_len.ToString() + "400";
                                 }
-                                byte[] PC_Gen2_Cmd = System.Text.Encoding.Default.GetBytes("&RFID_UHF_WRITE," + channel + ",H,-1," + ((int)(PC_dataHEX2.Length / 2)).ToString() + ",E,\""+PC_dataHEX2+"\"\r\n");
+                                byte[] PC_Gen2_Cmd = System.Text.Encoding.Default.GetBytes("&RFID_UHF_WRITE," + channel + ",H,-1," + (PC_dataHEX2.Length / 2).ToString() + ",E,\""+PC_dataHEX2+"\"\r\n");
                                 PirnterUtility.Tool.SocketConnect.SocketSendCmd("SetUHF", PC_Gen2_Cmd, null, FindResource("SettingComplete") as string, FindResource("SetFail") as string);
                                 while (!PirnterUtility.Tool.SocketConnect.isReceiveData)
                                 {
@@ -1708,11 +1708,11 @@ namespace PirnterUtility
                         commandData = System.Text.Encoding.Default.GetBytes("");
                         if (channel == "W")
                         {
-                            commandData = System.Text.Encoding.Default.GetBytes("&RFID_UHF_GJB_WRITE W,H," + StartingBlockGJBTxt.Text + "," + (int)(WriteDataGJBTxt.Text.Length / 2) + "," + memBank + ",\"" + WriteDataGJBTxt.Text + "\",\"" + WritePwdGJBTxt.Text + "\"\r\n");
+                            commandData = System.Text.Encoding.Default.GetBytes("&RFID_UHF_GJB_WRITE W,H," + StartingBlockGJBTxt.Text + "," + (WriteDataGJBTxt.Text.Length / 2) + "," + memBank + ",\"" + WriteDataGJBTxt.Text + "\",\"" + WritePwdGJBTxt.Text + "\"\r\n");
                         }
                         if (channel == "E")
                         {
-                            commandData = System.Text.Encoding.Default.GetBytes("&RFID_UHF_GJB_WRITE E,H," + StartingBlockGJBTxt.Text + "," + (int)(WriteDataGJBTxt.Text.Length / 2) + "," + memBank + ",\"" + WriteDataGJBTxt.Text + "\",\"" + WritePwdGJBTxt.Text + "\"\r\n");
+                            commandData = System.Text.Encoding.Default.GetBytes("&RFID_UHF_GJB_WRITE E,H," + StartingBlockGJBTxt.Text + "," + (WriteDataGJBTxt.Text.Length / 2) + "," + memBank + ",\"" + WriteDataGJBTxt.Text + "\",\"" + WritePwdGJBTxt.Text + "\"\r\n");
                         }
                         PirnterUtility.Tool.SocketConnect.SocketSendCmd("SetUHF", commandData, null, FindResource("SettingComplete") as string, FindResource("SetFail") as string);
                         while (!PirnterUtility.Tool.SocketConnect.isReceiveData)
