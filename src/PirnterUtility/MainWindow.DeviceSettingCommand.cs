@@ -299,19 +299,19 @@ namespace PirnterUtility
 
         bool isFileNameContainCN(string fName)
         {
-            bool havaCN = false;
+            bool hasChinese = false;
             char[] FileNameArr = fName.ToCharArray();
 
             for (int i = 0; i < FileNameArr.Length; i++)
             {
                 if (FileNameArr[i] >= 0x4E00 && FileNameArr[i] <= 0x9FBB)//检测是否具备中文字符
                 {
-                    havaCN = true;
+                    hasChinese = true;
                     break;
                 }
-                havaCN = false;
+                hasChinese = false;
             }
-            return havaCN;
+            return hasChinese;
         }
 
         /// <param name="Interface">USB或网口</param>
