@@ -292,7 +292,7 @@ public partial class MainWindow : Window
         //RFID傳送次數
         try
         {
-            AdaptiveAntennaCom.SelectedIndex = (int)RFID.usAdaptiveAntenna;
+            AdaptiveAntennaCom.SelectedIndex = RFID.usAdaptiveAntenna;
         }
         catch
         {
@@ -301,7 +301,7 @@ public partial class MainWindow : Window
         // 寫入重試次數
         try
         {
-            WriteRetriesCom.SelectedIndex = (int)RFID.usWriteRetries;
+            WriteRetriesCom.SelectedIndex = RFID.usWriteRetries;
         }
         catch
         {
@@ -321,11 +321,11 @@ public partial class MainWindow : Window
         ///'P' 80=80+0 Only Void Printout 先噴印錯誤資訊在標籤上，再倒退整列印
         ///'D'68=64+4  Only Fault without Label 倒退下一張標籤並噴印錯誤資訊在標籤上
         if (RFID.usErrorHandling==69) {
-            ErrorHandlingCom.SelectedIndex = (int)2;
+            ErrorHandlingCom.SelectedIndex = 2;
         } else if (RFID.usErrorHandling==80) {
-            ErrorHandlingCom.SelectedIndex = (int)1;
+            ErrorHandlingCom.SelectedIndex = 1;
         } else {
-            ErrorHandlingCom.SelectedIndex = (int)0;
+            ErrorHandlingCom.SelectedIndex = 0;
         }
         //VOID列印速度1:A、 2:B、 3:C、 4:D
         try
@@ -364,7 +364,7 @@ public partial class MainWindow : Window
         ///貼標後讀寫
         try
         {
-            ReadWriteAfterCutCom.SelectedIndex =(int) RFID.usBackAfterReadWrite;
+            ReadWriteAfterCutCom.SelectedIndex = RFID.usBackAfterReadWrite;
         }
         catch
         {
@@ -390,7 +390,7 @@ public partial class MainWindow : Window
         ///Position for starting to read/Write
         try
         {
-            ShiftRWPositionCom.SelectedIndex = (int)RFID.usShiftRW_Position;
+            ShiftRWPositionCom.SelectedIndex = RFID.usShiftRW_Position;
         }
         catch {
             ShiftRWPositionCom.SelectedIndex = 0;
@@ -567,7 +567,7 @@ public partial class MainWindow : Window
             DatabitsCom.SelectedIndex = 1;
         }
         //Parity
-        ParityCom.SelectedIndex = (int)CIFS.umRS232_Parity;
+        ParityCom.SelectedIndex = CIFS.umRS232_Parity;
         //Stop
         if (CIFS.umRS232_StopBits == 1)
         {
@@ -577,7 +577,7 @@ public partial class MainWindow : Window
         {
             StopBitsCom.SelectedIndex = 1;
         }
-        FlowControlCom.SelectedIndex = (int)CIFS.umRS232_FlowCtrl;
+        FlowControlCom.SelectedIndex = CIFS.umRS232_FlowCtrl;
         SetRS232Btn.IsEnabled = true;
         MessageBoxUIUpdate(this.FindResource("LoadOK") as string);
     }
@@ -660,10 +660,10 @@ public partial class MainWindow : Window
         PrinterNameTxt.Text = CIFS.assNETName;
 
         //IP-Mode
-        IPModeCome.SelectedIndex = (int)CIFS.umWifi_EnDHCP;
+        IPModeCome.SelectedIndex = CIFS.umWifi_EnDHCP;
 
         //WiFi.Mode
-        WifiModeCome.SelectedIndex = Convert.ToInt32(CIFS.usWifi_Mode); ;
+        WifiModeCome.SelectedIndex = Convert.ToInt32(CIFS.usWifi_Mode);
 
         ///Encry
         int netWiFiEncryption = Convert.ToInt32(CIFS.usWifi_EncryptAlgorithm);

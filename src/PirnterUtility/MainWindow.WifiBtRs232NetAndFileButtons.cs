@@ -735,7 +735,7 @@ namespace PirnterUtility
             {
                 FileStream stream = new FileStream(openFileDialog.FileName, FileMode.Open, FileAccess.Read);
                 BinaryReader br = new BinaryReader(stream);
-                int a = (int)Convert.ToInt32(stream.Length);
+                int a = Convert.ToInt32(stream.Length);
                 binData = br.ReadBytes(a);
 
                 string TheString = "";
@@ -838,7 +838,7 @@ namespace PirnterUtility
 
                 FileStream stream = new FileStream(FileName, FileMode.Open, FileAccess.Read);
                 BinaryReader br = new BinaryReader(stream);
-                int a = (int)Convert.ToInt32(stream.Length);
+                int a = Convert.ToInt32(stream.Length);
                 binData = br.ReadBytes(a);
 
                 stream.Close();
