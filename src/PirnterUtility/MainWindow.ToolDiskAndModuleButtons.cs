@@ -108,25 +108,24 @@ namespace PirnterUtility
 		private void FactoryDefaultBtn_Click(object sender, RoutedEventArgs e)
 		{
 			string deviceType = this.DeviceType;
-			string rs = deviceType;
-			if (rs != null)
+			if (deviceType != null)
 			{
-				if (rs.Equals("USB"))
+				if (deviceType.Equals("USB"))
 				{
 					this.USBConnectAndSendCmd("Default", "&DEFAULT,f\r\n", null, false);
 					return;
 				}
-				if (rs.Equals("RS232"))
+				if (deviceType.Equals("RS232"))
 				{
 					this.SerialPortConnect("Default", "&DEFAULT,f\r\n", null, false);
 					return;
 				}
-				if (rs.Equals("WIFI"))
+				if (deviceType.Equals("WIFI"))
 				{
 					this.SocketConnectAndSendCmd("W", "Default", "&DEFAULT,f\r\n", null, false);
 					return;
 				}
-				if (rs.Equals("Ethernet"))
+				if (deviceType.Equals("Ethernet"))
 				{
 					this.SocketConnectAndSendCmd("E", "Default", "&DEFAULT,f\r\n", null, false);
 					return;
@@ -137,25 +136,24 @@ namespace PirnterUtility
 		private void RestartBtn_Click(object sender, RoutedEventArgs e)
 		{
 			string deviceType = this.DeviceType;
-			string rs = deviceType;
-			if (rs != null)
+			if (deviceType != null)
 			{
-				if (rs.Equals("USB"))
+				if (deviceType.Equals("USB"))
 				{
 					this.USBConnectAndSendCmd("Default", "&RESET_PRINTER\r\n", null, false);
 					return;
 				}
-				if (rs.Equals("RS232"))
+				if (deviceType.Equals("RS232"))
 				{
 					this.SerialPortConnect("Default", "&RESET_PRINTER\r\n", null, false);
 					return;
 				}
-				if (rs.Equals("WIFI"))
+				if (deviceType.Equals("WIFI"))
 				{
 					this.SocketConnectAndSendCmd("W", "Default", "&RESET_PRINTER\r\n", null, false);
 					return;
 				}
-				if (rs.Equals("Ethernet"))
+				if (deviceType.Equals("Ethernet"))
 				{
 					this.SocketConnectAndSendCmd("E", "Default", "&RESET_PRINTER\r\n", null, false);
 					return;
@@ -166,25 +164,24 @@ namespace PirnterUtility
 		private void PrintTestPageBtn_Click(object sender, RoutedEventArgs e)
 		{
 			string deviceType = this.DeviceType;
-			string rs = deviceType;
-			if (rs != null)
+			if (deviceType != null)
 			{
-				if (rs.Equals("USB"))
+				if (deviceType.Equals("USB"))
 				{
 					this.USBConnectAndSendCmd("Default", "&TESTPRINT,n\r\n", null, false);
 					return;
 				}
-				if (rs.Equals("RS232"))
+				if (deviceType.Equals("RS232"))
 				{
 					this.SerialPortConnect("Default", "&TESTPRINT,n\r\n", null, false);
 					return;
 				}
-				if (rs.Equals("WIFI"))
+				if (deviceType.Equals("WIFI"))
 				{
 					this.SocketConnectAndSendCmd("W", "Default", "&TESTPRINT,n\r\n", null, false);
 					return;
 				}
-				if (rs.Equals("Ethernet"))
+				if (deviceType.Equals("Ethernet"))
 				{
 					this.SocketConnectAndSendCmd("E", "Default", "&TESTPRINT,n\r\n", null, false);
 					return;
@@ -195,25 +192,24 @@ namespace PirnterUtility
 		private void CutForwardBtn_Click(object sender, RoutedEventArgs e)
 		{
 			string deviceType = this.DeviceType;
-			string rs = deviceType;
-			if (rs != null)
+			if (deviceType != null)
 			{
-				if (rs.Equals("USB"))
+				if (deviceType.Equals("USB"))
 				{
 					this.USBConnectAndSendCmd("Default", "&CUT,1\r\n", null, false);
 					return;
 				}
-				if (rs.Equals("RS232"))
+				if (deviceType.Equals("RS232"))
 				{
 					this.SerialPortConnect("Default", "&CUT,1\r\n", null, false);
 					return;
 				}
-				if (rs.Equals("WIFI"))
+				if (deviceType.Equals("WIFI"))
 				{
 					this.SocketConnectAndSendCmd("W", "Default", "&CUT,1\r\n", null, false);
 					return;
 				}
-				if (rs.Equals("Ethernet"))
+				if (deviceType.Equals("Ethernet"))
 				{
 					this.SocketConnectAndSendCmd("E", "Default", "&CUT,1\r\n", null, false);
 					return;
@@ -224,25 +220,24 @@ namespace PirnterUtility
 		private void CutBackwardBtn_Click(object sender, RoutedEventArgs e)
 		{
 			string deviceType = this.DeviceType;
-			string rs = deviceType;
-			if (rs != null)
+			if (deviceType != null)
 			{
-				if (rs.Equals("USB"))
+				if (deviceType.Equals("USB"))
 				{
 					this.USBConnectAndSendCmd("Default", "&CUT,0\r\n", null, false);
 					return;
 				}
-				if (rs.Equals("RS232"))
+				if (deviceType.Equals("RS232"))
 				{
 					this.SerialPortConnect("Default", "&CUT,0\r\n", null, false);
 					return;
 				}
-				if (rs.Equals("WIFI"))
+				if (deviceType.Equals("WIFI"))
 				{
 					this.SocketConnectAndSendCmd("W", "Default", "&CUT,0\r\n", null, false);
 					return;
 				}
-				if (rs.Equals("Ethernet"))
+				if (deviceType.Equals("Ethernet"))
 				{
 					this.SocketConnectAndSendCmd("E", "Default", "&CUT,0\r\n", null, false);
 					return;
