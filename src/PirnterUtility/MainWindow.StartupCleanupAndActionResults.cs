@@ -59,7 +59,7 @@ namespace PirnterUtility
             System.Windows.Application.Current.ShutdownMode = ShutdownMode.OnMainWindowClose;
             CommTraceHub.TraceAdded += CommTraceHub_TraceAdded;
             this.Closing += MainWindow_Closing_ForCleanup;
-            Closed += MainWindow_Closed_ForCommLog;
+            Closed += MainWindow_Closed_ForShutdown;
             InitialNoEvents = false;
 
             setDefaultLanguage();   //讀取設定檔, 設定軟體語系    
@@ -141,7 +141,7 @@ namespace PirnterUtility
         /// <summary>
         /// 主視窗完成關閉後釋放資源，並統一收掉應用程式。
         /// </summary>
-        private void MainWindow_Closed_ForCommLog(object sender, EventArgs e)
+        private void MainWindow_Closed_ForShutdown(object sender, EventArgs e)
         {
             _isClosing = true;
             ForceBreakPendingCommWaits();
