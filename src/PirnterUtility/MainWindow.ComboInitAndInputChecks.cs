@@ -92,7 +92,7 @@ namespace PirnterUtility
 
         private void UnitCom_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            if (UnitCom.SelectedIndex != Set_TextBox_Minus_One)
+            if (UnitCom.SelectedIndex != ComboBox_No_Selection)
             {
                 switch (UnitCom.SelectedIndex)
                 {
@@ -339,7 +339,7 @@ namespace PirnterUtility
             {
                 if (child.GetType().ToString().Contains("ComboBox"))
                 {
-                    if (((System.Windows.Controls.ComboBox)child).SelectedIndex == Set_TextBox_Minus_One) //如果是-1，代表沒有寫入東西
+                    if (((System.Windows.Controls.ComboBox)child).SelectedIndex == ComboBox_No_Selection) //如果是-1，代表沒有寫入東西
                     {
                         isEmptyFlag = true;
                         break;
@@ -350,7 +350,7 @@ namespace PirnterUtility
             {
                 if (child.GetType().ToString().Contains("ComboBox"))
                 {
-                    if (((System.Windows.Controls.ComboBox)child).SelectedIndex == Set_TextBox_Minus_One)//如果是-1，代表沒有寫入東西
+                    if (((System.Windows.Controls.ComboBox)child).SelectedIndex == ComboBox_No_Selection)//如果是-1，代表沒有寫入東西
                     {
                         isEmptyFlag = true;
                         break;
@@ -421,7 +421,7 @@ namespace PirnterUtility
             // The text as it would be with the typed characters, so a minus after digits is refused.
             if (regex.IsMatch(box.Text.Remove(box.SelectionStart, box.SelectionLength).Insert(box.SelectionStart, e.Text)))
             {
-                if (e.Text == "." && ((System.Windows.Controls.TextBox)sender).Text.Contains(e.Text))
+                if (e.Text == "." && box.Text.Contains(e.Text))
                 {
                     e.Handled = true;
                 }

@@ -41,7 +41,7 @@ namespace PirnterUtility
         private const int Zero_Degree = 0;
         private const int One_Degree = 1;
         private const int Two_Degree = 2;
-        private const int Set_TextBox_Minus_One = -1;
+        private const int ComboBox_No_Selection = -1;
         private const int Set_MarginLeft_One = 1;
         private const int Set_MarginLeft_Four = 4;
         private const int Set_MarginLeft_Eleven = 11;
