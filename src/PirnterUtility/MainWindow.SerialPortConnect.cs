@@ -1711,7 +1711,7 @@ namespace PirnterUtility
                     }
                     else if (dataType == "SensorADC")
                     {
-                        bool calibrationOk = false;
+                        bool sensorAdcResponded = false;
                         byte[] cmd = System.Text.Encoding.Default.GetBytes(sizeCmd);
                         const int readTimeoutMs = 1500;
                         const int maxPollAttempts = 3;
@@ -1747,19 +1747,19 @@ namespace PirnterUtility
                                 }
 
                                 SetSensorADCColumnData(lastResponse);
-                                calibrationOk = true;
+                                sensorAdcResponded = true;
                                 break;
                             }
                             pollStopwatch.Stop();
 
-                            if (calibrationOk)
+                            if (sensorAdcResponded)
                             {
                                 break;
                             }
 
                             WaitUiOrSleep(150);
                         }
-                        if (!calibrationOk)
+                        if (!sensorAdcResponded)
                         {
                             ClearSensorADCFields();
 
