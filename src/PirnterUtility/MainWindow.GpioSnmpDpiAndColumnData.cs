@@ -222,28 +222,28 @@ namespace PirnterUtility
             {
                 if (comboSnmpEnable.SelectedIndex != -1)
                 {
-                    string SnmpEnableArray = "0";
+                    string snmpEnableValue = "0";
                     if (comboSnmpEnable.SelectedIndex == 0)
                     {
-                        SnmpEnableArray = "1";
+                        snmpEnableValue = "1";
                     }
                     else
                     {
-                        SnmpEnableArray = "0";
+                        snmpEnableValue = "0";
                     }
                     switch (DeviceType)
                     {
                         case "USB":
-                            USBConnectAndSendCmd("SetSNMPCommunity", "&SNMP ENABLE,U," + SnmpEnableArray + "\r\n", null, false);
+                            USBConnectAndSendCmd("SetSNMPCommunity", "&SNMP ENABLE,U," + snmpEnableValue + "\r\n", null, false);
                             break;
                         case "WIFI":
-                            SocketConnectAndSendCmd("W", "SetSNMPCommunity", "&SNMP ENABLE,W," + SnmpEnableArray + "\r\n", null, false);
+                            SocketConnectAndSendCmd("W", "SetSNMPCommunity", "&SNMP ENABLE,W," + snmpEnableValue + "\r\n", null, false);
                             break;
                         case "RS232":
-                            SerialPortConnect("SetSNMPCommunity", "&SNMP ENABLE,R," + SnmpEnableArray + "\r\n", null, false);
+                            SerialPortConnect("SetSNMPCommunity", "&SNMP ENABLE,R," + snmpEnableValue + "\r\n", null, false);
                             break;
                         case "Ethernet":
-                            SocketConnectAndSendCmd("E", "SetSNMPCommunity", "&SNMP ENABLE,E," + SnmpEnableArray + "\r\n", null, false);
+                            SocketConnectAndSendCmd("E", "SetSNMPCommunity", "&SNMP ENABLE,E," + snmpEnableValue + "\r\n", null, false);
                             break;
                     }
                 }
