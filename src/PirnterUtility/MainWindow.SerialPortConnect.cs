@@ -1613,7 +1613,7 @@ namespace PirnterUtility
                     else if (dataType == "SetWifiModuleBrand")
                     {
                         int brand = WifiModuleBrandCom.SelectedIndex;
-                        byte[] data = System.Text.Encoding.Default.GetBytes("\r\n\r\n\r\n\r\n\r\n\r\n\r\n\r\n\r\n\r\n&WIFI_MODULE,R," + brand.ToString() + Environment.NewLine);
+                        byte[] data = System.Text.Encoding.Default.GetBytes(PrefaceCrLf10 + "&WIFI_MODULE,R," + brand.ToString() + Environment.NewLine);
                         PirnterUtility.Tool.RS232Connect.SerialPortSendCMD("Set", data, null, this.FindResource("SettingComplete") as string, this.FindResource("SetFail") as string, isSetWifi);
                     }
                     else if (dataType == "SetWifiFreq")

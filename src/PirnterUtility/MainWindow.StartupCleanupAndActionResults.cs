@@ -33,13 +33,13 @@ namespace PirnterUtility
         //USB
         private List<Device> deviceList = new List<Device>();
 
-        private int _rfmPayloadLength = 130;
+        private int _rfmPayloadLength = RFM_LEGACY_PAYLOAD_SIZE;
         private int GN_SETTING = 1;
         private int SYSTEM_SETTING = 2;
         private int RF_SETTING = 4;
         private int RFM_SETTING = 5;
         private int SENSOR_SETTING = 6;
-        private int _currentDeviceSettingPayloadLength = 288;
+        private int _currentDeviceSettingPayloadLength = DEVICE_SETTING_LEGACY_SIZE;
         private int timeoutSetting = 7;
         private int countTimer = 7;
 

@@ -374,24 +374,24 @@ namespace PirnterUtility
                 EnableOrDisableBtn(false);
                 if (IsUsbBackgroundReceiveModeEnabled())
                 {
-                    ExecuteUsbBackgroundTwoStepRead("PI", "\r\n\r\n\r\n\r\n\r\n\r\n\r\n\r\n\r\n\r\n&GET,PI,U,s\r\n", "&GET,PI,U,d\r\n", "后台读取打印机资讯");
+                    ExecuteUsbBackgroundTwoStepRead("PI", PrefaceCrLf10 + "&GET,PI,U,s\r\n", "&GET,PI,U,d\r\n", "后台读取打印机资讯");
                     return;
                 }
-                USBConnectAndSendCmd("PI", "\r\n\r\n\r\n\r\n\r\n\r\n\r\n\r\n\r\n\r\n&GET,PI,U,s\r\n", "&GET,PI,U,d\r\n", false);
+                USBConnectAndSendCmd("PI", PrefaceCrLf10 + "&GET,PI,U,s\r\n", "&GET,PI,U,d\r\n", false);
             }
             else if (type == "WIFI")
             {
                 EnableOrDisableBtn(false);
-                SocketConnectAndSendCmd("W", "PI", "\r\n\r\n\r\n\r\n\r\n\r\n\r\n\r\n\r\n\r\n&GET,PI,W,s\r\n", "&GET,PI,W,d\r\n", false);
+                SocketConnectAndSendCmd("W", "PI", PrefaceCrLf10 + "&GET,PI,W,s\r\n", "&GET,PI,W,d\r\n", false);
             }
             else if (type == "RS232")
             {
-                SerialPortConnect("PI", "\r\n\r\n\r\n\r\n\r\n\r\n\r\n\r\n\r\n\r\n&GET,PI,R,s\r\n", "&GET,PI,R,d\r\n", false);
+                SerialPortConnect("PI", PrefaceCrLf10 + "&GET,PI,R,s\r\n", "&GET,PI,R,d\r\n", false);
             }
             else if (type == "Ethernet")
             {
                 EnableOrDisableBtn(false);
-                SocketConnectAndSendCmd("E", "PI", "\r\n\r\n\r\n\r\n\r\n\r\n\r\n\r\n\r\n\r\n&GET,PI,E,s\r\n", "&GET,PI,E,d\r\n", false);
+                SocketConnectAndSendCmd("E", "PI", PrefaceCrLf10 + "&GET,PI,E,s\r\n", "&GET,PI,E,d\r\n", false);
             }
         }
 
