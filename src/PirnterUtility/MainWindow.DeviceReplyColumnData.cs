@@ -722,9 +722,7 @@ public partial class MainWindow : Window
         RecordDeviceSettingPayload(realResult);
         CIFS = (DEVICE_SETTING)ConvertTool.BytesToStruct(realResult, typeof(DEVICE_SETTING));
 
-        int index = Convert.ToInt32(CIFS.usGapDetType);
-
-        GapDetTypeCom.SelectedIndex = index;
+        GapDetTypeCom.SelectedIndex = CIFS.usGapDetType;
         if (GapDetTypeCom.SelectedIndex == 0 || GapDetTypeCom.SelectedIndex == 1)
         {
             GapDetTypeWriteBtn.IsEnabled = true;

@@ -432,7 +432,6 @@ namespace PirnterUtility
         {
             ExecuteReadAction(L("ActionReadChangelog", "读取更新日志"), () =>
             {
-                _Changelog = null;
                 _Changelog = new ChangelogClass();
 
                 switch (DeviceType)

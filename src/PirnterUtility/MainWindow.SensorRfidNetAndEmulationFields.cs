@@ -229,8 +229,7 @@ namespace PirnterUtility
 		/// </summary>
 		private String ChkIPSubZero(String IPStr)
 		{
-			string[] Ts = new string[4] { "", "", "", "" };
-			Ts = IPStr.Split('.');
+			string[] Ts = IPStr.Split('.');
 
 			for (int i = 0; i < Ts.Length; i++)
 			{
