@@ -182,7 +182,7 @@ namespace PirnterUtility
 
         #endregion
 
-        #region 170ff
+        #region Disk, File List and Device Actions
         int diskSelection = 0;//0:null 1:flash 2:nand
         int ListViewClickNumber = 0;
 
