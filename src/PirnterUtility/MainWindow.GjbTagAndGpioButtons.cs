@@ -22,7 +22,7 @@ namespace PirnterUtility
             ExecuteDeviceAction(L("ActionWriteGjbPasswordSettings", "写入 GJB 密码设置"), delegate
             {
                 bool isEmpty = false;
-                bool isMinus1 = false;
+                bool isWrongLength = false;
                 if (SetWritePwdCheckbox.IsChecked == true || SetReadPwdCheckbox.IsChecked == true || SetStatusPwdCheckbox.IsChecked == true || SetRemovePwdCheckbox.IsChecked == true)
                 {
                     if (SetWritePwdCheckbox.IsChecked == true)
@@ -31,7 +31,7 @@ namespace PirnterUtility
                             isEmpty = true;
 
                         if (OldSetWritePwdTxt.Text.Length != 8 || NewSetWritePwdTxt.Text.Length != 8)
-                            isMinus1 = true;
+                            isWrongLength = true;
                     }
                     if (SetReadPwdCheckbox.IsChecked == true)
                     {
@@ -39,7 +39,7 @@ namespace PirnterUtility
                             isEmpty = true;
 
                         if (OldSetReadPwdTxt.Text.Length != 8 || NewSetReadPwdTxt.Text.Length != 8)
-                            isMinus1 = true;
+                            isWrongLength = true;
                     }
                     if (SetStatusPwdCheckbox.IsChecked == true)
                     {
@@ -47,7 +47,7 @@ namespace PirnterUtility
                             isEmpty = true;
 
                         if (OldSetStatusPwdTxt.Text.Length != 8 || NewSetStatusPwdTxt.Text.Length != 8)
-                            isMinus1 = true;
+                            isWrongLength = true;
                     }
                     if (SetRemovePwdCheckbox.IsChecked == true)
                     {
@@ -55,15 +55,15 @@ namespace PirnterUtility
                             isEmpty = true;
 
                         if (OldSetRemovePwdTxt.Text.Length != 8 || NewSetRemovePwdTxt.Text.Length != 8)
-                            isMinus1 = true;
+                            isWrongLength = true;
                     }
 
                     if (isEmpty)
                         MessageBox.Show(FindResource("ColumnEmpty") as String);
-                    if (isMinus1)
+                    if (isWrongLength)
                         MessageBox.Show(FindResource("HintPwd8Len") as String);
 
-                    if (!isEmpty && !isMinus1)
+                    if (!isEmpty && !isWrongLength)
                     {
                         switch (DeviceType)
                         {
@@ -99,7 +99,7 @@ namespace PirnterUtility
             ExecuteDeviceAction(L("ActionWriteGjbData", "写入 GJB 数据"), delegate
             {
                 bool isEmpty = false;
-                bool isMinus1 = false;
+                bool isWrongLength = false;
                 if (StartingBlockGJBTxt.Text == "")
                     isEmpty = true;
 
@@ -112,20 +112,20 @@ namespace PirnterUtility
                 {
                     if (WriteDataGJBTxt.Text.Length % 4 != 0)
                     {
-                        isMinus1 = true;
+                        isWrongLength = true;
                         MessageBox.Show(FindResource("HintData4MultipleLen") as String);
                     }
                 }
                 if (WritePwdGJBTxt.Text.Length != 8)
                 {
-                    isMinus1 = true;
+                    isWrongLength = true;
                     MessageBox.Show(FindResource("HintPwd8Len") as String);
                 }
 
                 if (isEmpty)
                     MessageBox.Show(FindResource("ColumnEmpty") as String);
 
-                if (!isEmpty && !isMinus1)
+                if (!isEmpty && !isWrongLength)
                 {
                     switch (DeviceType)
                     {
@@ -161,7 +161,7 @@ namespace PirnterUtility
             ExecuteDeviceAction(L("ActionWriteGjbStatus", "写入 GJB 状态"), delegate
             {
                 bool isEmpty = false;
-                bool isMinus1 = false;
+                bool isWrongLength = false;
                 if (StatusPwdGJBTxt.Text == "" || StatusMemoryBankCom.SelectedIndex == -1 || StatusCom.SelectedIndex == -1)
                 {
                     isEmpty = true;
@@ -169,11 +169,11 @@ namespace PirnterUtility
                 }
                 if (StatusPwdGJBTxt.Text.Length != 8)
                 {
-                    isMinus1 = true;
+                    isWrongLength = true;
                     MessageBox.Show(FindResource("HintPwd8Len") as String);
                 }
 
-                if (!isEmpty && !isMinus1)
+                if (!isEmpty && !isWrongLength)
                 {
                     switch (DeviceType)
                     {
