@@ -665,37 +665,37 @@ namespace PirnterUtility
 
         private void SaveFileBtn_Click(object sender, System.Windows.RoutedEventArgs e)
         {
-            bool a = CheckTextBoxEmpty(GNPanelLeft, GNPanelRight);
-            bool b = CheckComboBoxEmpty(GNPanelLeft, GNPanelRight);
+            bool gnTextEmpty = CheckTextBoxEmpty(GNPanelLeft, GNPanelRight);
+            bool gnComboEmpty = CheckComboBoxEmpty(GNPanelLeft, GNPanelRight);
 
-            bool result = false;
+            bool gnEmpty = false;
 
-            bool result2 = false;
-            bool result3 = false;
+            bool sysEmpty = false;
+            bool sensorEmpty = false;
 
-            if (a || b)
+            if (gnTextEmpty || gnComboEmpty)
             {
-                result = true;
+                gnEmpty = true;
             }
 
             if (AutoEmulateCom.SelectedIndex == -1 || CodePageCom.SelectedIndex == -1 || LcdLanCom.SelectedIndex == -1 || CharBitCom.SelectedIndex == -1)
             {
-                result2 = true;
+                sysEmpty = true;
             }
 
             if (AutoSeeLevelCom.SelectedIndex == -1 || AutoRefLevelCom.SelectedIndex == -1)
             {
-                result3 = true;
+                sensorEmpty = true;
             }
 
-            if (!result || !result2 || !result3)
+            if (!gnEmpty || !sysEmpty || !sensorEmpty)
             {
                 IFormatter formatter = new BinaryFormatter();
                 Stream stream = new FileStream(string.Format("{0:yyyyMMdd_HHmmss}_SettingFile.settings", DateTime.Now), FileMode.Create, FileAccess.Write, FileShare.None);
                 formatter.Serialize(stream, SaveGNSYSSRsettings());
                 stream.Close();
             }
-            else if (result && result2 && result3)
+            else if (gnEmpty && sysEmpty && sensorEmpty)
             {
                 MessageBox.Show(base.FindResource("ColumnEmpty") as string);
             }
