@@ -735,8 +735,7 @@ namespace PirnterUtility
             {
                 FileStream stream = new FileStream(openFileDialog.FileName, FileMode.Open, FileAccess.Read);
                 BinaryReader br = new BinaryReader(stream);
-                int a = Convert.ToInt32(stream.Length);
-                binData = br.ReadBytes(a);
+                binData = br.ReadBytes(Convert.ToInt32(stream.Length));
 
                 string TheString = "";
 
@@ -838,8 +837,7 @@ namespace PirnterUtility
 
                 FileStream stream = new FileStream(FileName, FileMode.Open, FileAccess.Read);
                 BinaryReader br = new BinaryReader(stream);
-                int a = Convert.ToInt32(stream.Length);
-                binData = br.ReadBytes(a);
+                binData = br.ReadBytes(Convert.ToInt32(stream.Length));
 
                 stream.Close();
                 br.Close();
