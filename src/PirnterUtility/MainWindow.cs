@@ -282,14 +282,14 @@ namespace PirnterUtility
 
         private void ConnectSettingBtn_Click(object sender, RoutedEventArgs e)
         {
-            ConnectSettings CS = new ConnectSettings();
-            widowInitial(CS);
+            ConnectSettings connectSettings = new ConnectSettings();
+            widowInitial(connectSettings);
         }
 
         private void UnitChageToolBtn_Click(object sender, RoutedEventArgs e)
         {
-            UnitConverter UL = new UnitConverter();
-            widowInitial(UL);
+            UnitConverter unitConverter = new UnitConverter();
+            widowInitial(unitConverter);
         }
 
         private void ScanEthernetBtn_Click(object sender, RoutedEventArgs e)
@@ -306,8 +306,8 @@ namespace PirnterUtility
                 DeviceSelect.Visibility = Visibility.Collapsed;
                 WANAddressTxt.Visibility = Visibility.Visible;
             }
-            UDPSearch Ea = new UDPSearch();
-            widowInitial(Ea);
+            UDPSearch udpSearch = new UDPSearch();
+            widowInitial(udpSearch);
         }
 
         private void WANConnectBtn_Click(object sender, RoutedEventArgs e)
@@ -324,8 +324,8 @@ namespace PirnterUtility
                 DeviceSelect.Visibility = Visibility.Collapsed;
                 WANAddressTxt.Visibility = Visibility.Visible;
             }
-            PrinterUtility.AddWANConnect DA = new PrinterUtility.AddWANConnect();
-            widowInitial(DA);
+            PrinterUtility.AddWANConnect addWanConnect = new PrinterUtility.AddWANConnect();
+            widowInitial(addWanConnect);
             if (WANURL != "" && WANPort != 0)
             {
                 WANAddressTxt.Text = WANURL + ":" + WANPort.ToString();
