@@ -10,10 +10,10 @@ namespace PirnterUtility
 {
     public partial class MainWindow : Window
     {
-        private int ReadGPIOParameter(string IsSignalState, string DataGPIO)
+        private int ReadGPIOParameter(string parameterKind, string DataGPIO)
         {
             int returnData = 0;
-            if (IsSignalState == "Y")
+            if (parameterKind == "Y")
             {
                 if (DataGPIO == "HIGH")
                 {
@@ -32,7 +32,7 @@ namespace PirnterUtility
                     returnData = 3;
                 }
             }
-            else if (IsSignalState == "N")
+            else if (parameterKind == "N")
             {
                 if (DataGPIO.Contains("FAULT")
                     && !DataGPIO.Contains("FAULT RIBBON")
@@ -75,7 +75,7 @@ namespace PirnterUtility
                     returnData = 8;
                 }
             }
-            else if (IsSignalState == "I")
+            else if (parameterKind == "I")
             {
                 if (DataGPIO.Contains("PAUSE")
                     && !DataGPIO.Contains("PAUSE ON")
