@@ -482,32 +482,32 @@ namespace PirnterUtility
         {
             ExecuteDeviceAction(L("ActionDeleteFile", "删除文件"), delegate
             {
-                string text = null;
+                string memoryType = null;
                 if (DramRadio.IsChecked == true)
                 {
-                    text = "r";
+                    memoryType = "r";
                 }
                 else if (FlashRadio.IsChecked == true)
                 {
-                    text = "f";
+                    memoryType = "f";
                 }
                 else if (NandRadio.IsChecked == true)
                 {
-                    text = "e";
+                    memoryType = "e";
                 }
                 if (lvUsers1.SelectedItems.Count != 0)
                 {
-                    string text2 = lvUsers1.SelectedItems[0].ToString();
+                    string fileName = lvUsers1.SelectedItems[0].ToString();
                     string deviceType = DeviceType;
                     if (deviceType == "USB")
                     {
-                        string cmdString = "&FILEDELETE,U," + text + "," + text2 + "\r\n";
+                        string cmdString = "&FILEDELETE,U," + memoryType + "," + fileName + "\r\n";
                         USBConnectAndSendCmd("DeleteFileList", cmdString, null, false);
                         return;
                     }
                     if (deviceType == "WIFI")
                     {
-                        string cmdString = "&FILEDELETE,W," + text + "," + text2 + "\r\n";
+                        string cmdString = "&FILEDELETE,W," + memoryType + "," + fileName + "\r\n";
                         SocketConnectAndSendCmd("W", "DeleteFileList", cmdString, null, false);
                         if (DramRadio.IsChecked == true)
                         {
@@ -528,7 +528,7 @@ namespace PirnterUtility
                     }
                     else if (deviceType == "RS232")
                     {
-                        string cmdString = "&FILEDELETE,R," + text + "," + text2 + "\r\n";
+                        string cmdString = "&FILEDELETE,R," + memoryType + "," + fileName + "\r\n";
                         SerialPortConnect("DeleteFileList", cmdString, null, false);
                         return;
                     }
@@ -538,7 +538,7 @@ namespace PirnterUtility
                         {
                             return;
                         }
-                        string cmdString = "&FILEDELETE,E," + text + "," + text2 + "\r\n";
+                        string cmdString = "&FILEDELETE,E," + memoryType + "," + fileName + "\r\n";
                         SocketConnectAndSendCmd("E", "DeleteFileList", cmdString, null, false);
                         if (DramRadio.IsChecked == true)
                         {

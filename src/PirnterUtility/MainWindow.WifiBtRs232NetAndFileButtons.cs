@@ -30,7 +30,7 @@ namespace PirnterUtility
             ExecuteDeviceAction(actionName, delegate
             {
                 deviceSetAndRead = "wifi";
-                bool flag = false;
+                bool isEmpty = false;
                 if (EncrypCom.SelectedIndex == -1)
                 {
                     MessageBox.Show(base.FindResource("ColumnEmpty") as string);
@@ -39,7 +39,7 @@ namespace PirnterUtility
 
                 if (WifiModeCome.SelectedIndex == 1)
                 {
-                    flag = CheckWifiTextBoxEmpty(WifiPanelLeft, WifiPanelRight);
+                    isEmpty = CheckWifiTextBoxEmpty(WifiPanelLeft, WifiPanelRight);
 
                     if (AuthCom.SelectedIndex != 0 && PwdTxt.Password.Length < 8)
                     {
@@ -51,11 +51,11 @@ namespace PirnterUtility
                 {
                     if (APNameTxt.Text == "" || APPortNoTxt.Text == "")
                     {
-                        flag = true;
+                        isEmpty = true;
                     }
                 }
 
-                if (!flag)
+                if (!isEmpty)
                 {
                     switch (DeviceType)
                     {
@@ -77,7 +77,7 @@ namespace PirnterUtility
                             break;
                     }
                 }
-                else if (flag)
+                else if (isEmpty)
                 {
                     MessageBox.Show(base.FindResource("ColumnEmpty") as string);
                 }
@@ -328,8 +328,8 @@ namespace PirnterUtility
             ExecuteDeviceAction(actionName, delegate
             {
                 deviceSetAndRead = "rs232";
-                bool flag = CheckComboBoxEmpty(RS232PanelLeft, RS232PanelRight);
-                if (!flag)
+                bool isEmpty = CheckComboBoxEmpty(RS232PanelLeft, RS232PanelRight);
+                if (!isEmpty)
                 {
                     switch (DeviceType)
                     {
@@ -348,7 +348,7 @@ namespace PirnterUtility
                             break;
                     }
                 }
-                else if (flag)
+                else if (isEmpty)
                 {
                     MessageBox.Show(base.FindResource("ColumnEmpty") as string);
                 }
@@ -427,8 +427,8 @@ namespace PirnterUtility
             ExecuteDeviceAction(actionName, delegate
             {
                 deviceSetAndRead = "ethernet";
-                bool flag = CheckNetSettingTextBoxEmpty();
-                if (!flag)
+                bool isEmpty = CheckNetSettingTextBoxEmpty();
+                if (!isEmpty)
                 {
                     switch (DeviceType)
                     {
@@ -447,7 +447,7 @@ namespace PirnterUtility
                             break;
                     }
                 }
-                else if (flag)
+                else if (isEmpty)
                 {
                     MessageBox.Show(base.FindResource("ColumnEmpty") as string);
                 }
